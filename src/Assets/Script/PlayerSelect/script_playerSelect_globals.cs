@@ -36,6 +36,7 @@ public class script_playerSelect_globals : MonoBehaviour
     AudioSource audio_scroll;
     AudioSource audio_ready;
 
+    [SerializeField]
     private GameObject spawnedMapBackground;
 
     [SerializeField]

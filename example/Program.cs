@@ -1,0 +1,17 @@
+// The example: starts the game at a scene (default: build index 0) and reads input commands from stdin,
+// one a line, until its end. See README.md for the commands.
+using System;
+using System.IO;
+
+namespace PowerlessHeroes.Example
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Host.Start(args.Length > 0 ? args[0] : null, Path.Combine(AppContext.BaseDirectory, "Assets"));
+            string line;
+            while ((line = Console.ReadLine()) != null) Host.Run(line, Console.Out);
+        }
+    }
+}

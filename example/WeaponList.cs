@@ -1,0 +1,72 @@
+// The weapons, in Resources "Weapons" order: [0] empty hands, then machine guns, shotguns, pistols
+// ([21], the Pea Shooter, is every player's first weapon) and hi-tech, eight of each for the store.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PowerlessHeroes.Example
+{
+    public static class WeaponList
+    {
+        const int Pistol = 0, Shotgun = 1, MachineGun = 2, Hitech = 3;
+
+        public static WeaponType[] Create()
+        {
+            var list = new List<WeaponType>();
+            WeaponType W(string name, int catagory, int price, float damage, int clip, int perShot, float between, float reload, float speed, float alive, bool automatic = false)
+            {
+                var w = GameAssets.Create<WeaponType>($"{list.Count:00}. {name}");
+                w.name = name; w.catagory = catagory; w.price = price; w.damage = damage; w.clipSize = clip; w.bulletsPerShot = perShot;
+                w.timeBetweenShots = between; w.reloadTime = reload; w.bulletSpeed = speed; w.bulletTimeAlive = alive; w.automatic = automatic;
+                w.ammoCostPerShot = 1; w.enemyHitCount = 1; w.knockbackAmount = automatic ? 1f : 3f; w.accuracyOffset = perShot > 1 ? 12f : 2f;
+                w.bulletKnockback = 1f; w.cameraShake = 0.1f; w.spriteMat = GameAssets.Mat(name);
+                w.matFrames = new[] { GameAssets.Mat(name + " frame 1"), GameAssets.Mat(name + " frame 2") };
+                w.storeSprite = GameAssets.Sprite(name); w.sound_shoot = GameAssets.Clip(name + " shot");
+                w.storeDescription = $"The {name}.";
+                w.bulletType = GameAssets.Create<BulletType>(name + " bullet");
+                w.bulletType.bulletObject = Prefabs.Bullet;
+                list.Add(w);
+                return w;
+            }
+
+            W("Empty", Pistol, 0, 0, 0, 0, 0.5f, 0.5f, 0, 0).hide = true;
+
+            W("SMG", MachineGun, 300, 3, 30, 1, 0.08f, 1.5f, 30, 1f, true);
+            W("Assault Rifle", MachineGun, 450, 5, 25, 1, 0.1f, 1.6f, 35, 1.2f, true);
+            W("Minigun", MachineGun, 900, 4, 100, 1, 0.04f, 3f, 35, 1f, true);
+            W("Tommy Gun", MachineGun, 500, 4, 50, 1, 0.07f, 2f, 30, 1f, true);
+            W("Acid Sprayer", MachineGun, 650, 2, 40, 1, 0.08f, 2f, 20, 0.6f, true);
+            W("Burst Rifle", MachineGun, 550, 6, 24, 1, 0.12f, 1.8f, 40, 1.2f, true);
+            W("LMG", MachineGun, 800, 6, 80, 1, 0.09f, 3.5f, 35, 1.3f, true);
+            W("Bouncer", MachineGun, 700, 4, 40, 1, 0.1f, 2f, 25, 2f, true);
+
+            W("Pump Action", Shotgun, 350, 20, 6, 6, 0.8f, 2f, 25, 0.4f);
+            W("Double Barrel", Shotgun, 400, 28, 2, 8, 0.3f, 1.8f, 25, 0.35f);
+            W("Sawed Off", Shotgun, 300, 24, 2, 7, 0.3f, 1.5f, 22, 0.25f);
+            W("Blunderbuss", Shotgun, 600, 40, 1, 12, 0.5f, 2.5f, 20, 0.3f);
+            W("Dragon Breath", Shotgun, 700, 18, 6, 6, 0.8f, 2f, 20, 0.4f);
+            W("Frost Scatter", Shotgun, 700, 18, 6, 6, 0.8f, 2f, 20, 0.4f);
+            W("Slug Thrower", Shotgun, 500, 30, 5, 1, 0.9f, 2f, 40, 0.8f);
+            W("Auto Shotty", Shotgun, 900, 16, 12, 6, 0.3f, 2.5f, 25, 0.4f, true);
+
+            W("Snub Nose", Pistol, 100, 6, 6, 1, 0.3f, 1.2f, 30, 0.8f);
+            W("Revolver", Pistol, 200, 12, 6, 1, 0.4f, 1.5f, 35, 1f);
+            W("Hand Cannon", Pistol, 350, 20, 5, 1, 0.6f, 1.8f, 35, 1f);
+            W("Flare Gun", Pistol, 300, 5, 1, 1, 0.5f, 1f, 20, 1f);
+            W("Pea Shooter", Pistol, 0, 5, 12, 1, 0.25f, 1f, 30, 1f);
+            W("Twin Nines", Pistol, 250, 5, 24, 1, 0.12f, 1.4f, 30, 1f, true);
+            W("Derringer", Pistol, 150, 15, 2, 1, 0.3f, 1f, 30, 0.6f);
+            W("Marksman", Pistol, 400, 25, 8, 1, 0.7f, 1.6f, 50, 1.5f);
+
+            W("Rocket Launcher", Hitech, 1200, 30, 1, 1, 1f, 2.5f, 15, 2f);
+            W("Tesla Coil", Hitech, 1000, 4, 20, 1, 0.2f, 2f, 0, 0.5f);
+            W("Boomerang", Hitech, 600, 10, 1, 1, 0.5f, 0.5f, 20, 1.5f);
+            W("Holy Water", Hitech, 800, 8, 10, 1, 0.3f, 2f, 20, 1f);
+            W("Makeover Ray", Hitech, 700, 3, 20, 1, 0.15f, 2f, 25, 1f, true);
+            W("Hair Clipper", Hitech, 700, 3, 20, 1, 0.15f, 2f, 25, 1f, true);
+            W("Spike Trap", Hitech, 500, 10, 3, 1, 0.5f, 2f, 0, 10f);
+            W("Mine Layer", Hitech, 600, 25, 4, 1, 0.5f, 2f, 0, 30f);
+
+            return list.ToArray();
+        }
+    }
+}

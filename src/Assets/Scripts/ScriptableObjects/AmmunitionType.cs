@@ -1,0 +1,5 @@
+//Weapon categories, as WeaponType.catagory numbers them
+public static class AmmunitionType
+{
+    public const int shotgun = 1;
+}

@@ -1,0 +1,43 @@
+// A game started the way the example starts it, on a fresh copy of the data files; tests send it the
+// example's own input commands. The engine stand-in is static, so tests run one at a time.
+using System;
+using System.IO;
+using PowerlessHeroes.Example;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PowerlessHeroes.Tests
+{
+    public sealed class Game : IDisposable
+    {
+        public readonly string DataPath = Path.Combine(Path.GetTempPath(), "powerless-heroes-" + Guid.NewGuid().ToString("N"));
+
+        public Game(string scene, int seed = 1)
+        {
+            Directory.CreateDirectory(DataPath);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
+                File.Copy(file, Path.Combine(DataPath, Path.GetFileName(file)));
+            UnityEngine.Random.InitState(seed);
+            Host.Start(scene, DataPath);
+        }
+
+        /// <summary>Runs input commands as the example reads them; returns what they printed.</summary>
+        public string Run(params string[] commands)
+        {
+            var output = new StringWriter();
+            foreach (string command in commands) Host.Run(command, output);
+            return output.ToString();
+        }
+
+        public string Scene => SceneManager.GetActiveScene().name;
+        public string ReadData(string file) => File.ReadAllText(Path.Combine(DataPath, file));
+
+        public void Dispose()
+        {
+            UnityEngine.Engine.Reset();
+            Directory.Delete(DataPath, true);
+        }
+    }
+}
