@@ -78,6 +78,7 @@ namespace PowerlessHeroes.Example
         {
             null => "null",
             string s => s,
+            Transform t => t ? t.position.ToString() : "null",
             Object o => o ? o.name : "null",
             IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]",
             IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),

@@ -21,6 +21,7 @@ namespace PowerlessHeroes.Example
             foreach (string scene in BuildList)
                 SceneManager.AddScene(scene, scene switch
                 {
+                    "map_hub" => Hub,
                     "map_mapSelect" => MapSelect,
                     _ => null,
                 });

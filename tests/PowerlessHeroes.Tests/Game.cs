@@ -14,11 +14,13 @@ namespace PowerlessHeroes.Tests
     {
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "powerless-heroes-" + Guid.NewGuid().ToString("N"));
 
-        public Game(string scene, int seed = 1)
+        /// <summary>Starts at that scene; setUp may change the data files first.</summary>
+        public Game(string scene, Action<Game> setUp = null, int seed = 1)
         {
             Directory.CreateDirectory(DataPath);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
                 File.Copy(file, Path.Combine(DataPath, Path.GetFileName(file)));
+            setUp?.Invoke(this);
             UnityEngine.Random.InitState(seed);
             Host.Start(scene, DataPath);
         }
@@ -33,6 +35,9 @@ namespace PowerlessHeroes.Tests
 
         public string Scene => SceneManager.GetActiveScene().name;
         public string ReadData(string file) => File.ReadAllText(Path.Combine(DataPath, file));
+        public void WriteData(string file, string content) => File.WriteAllText(Path.Combine(DataPath, file), content);
+        public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+        public static T[] FindAll<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
 
         public void Dispose()
         {
