@@ -1,5 +1,5 @@
 // The host's part of what Unity does: sets everything up, loads the first scene, and runs the input
-// commands (press, down, up, axis, wait, load, show, get) that the example reads from stdin and the tests send.
+// commands (press, down, up, axis, mouse, wait, load, show, get) that the example reads from stdin and the tests send.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -13,14 +13,20 @@ namespace PowerlessHeroes.Example
 {
     public static class Host
     {
-        /// <summary>A fresh start: assets, prefabs and build list made anew, the data files read from dataPath, that scene loaded.</summary>
-        public static void Start(string scene, string dataPath)
+        /// <summary>A fresh start: assets, prefabs and build list made anew, the data files read from dataPath, that scene
+        /// loaded with that many controller players (1..n) in the shared RoundGlobalType.</summary>
+        public static void Start(string scene, string dataPath, int players = 1)
         {
             Engine.Reset();
+            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            culture.NumberFormat.CurrencySymbol = "$"; // the machine's locale, as on the US machines the game was made on
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = culture;
             Application.dataPath = dataPath;
             Resources.Clear();
             Prefabs.Load();
             GameAssets.Load();
+            GameAssets.Round.playerCount = players;
+            Enemies.Load();
             Scenes.Register();
             SceneManager.LoadNow(string.IsNullOrEmpty(scene) ? Scenes.BuildList[0] : scene);
         }
@@ -41,6 +47,10 @@ namespace PowerlessHeroes.Example
                     int last = rest.LastIndexOf(' ');
                     Input.SetAxis(rest.Substring(0, last), float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture));
                     break;
+                case "mouse":
+                    string[] xy = rest.Split(' ');
+                    Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+                    break;
                 case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                 case "load": SceneManager.LoadNow(rest); break;
                 case "show": Show(output); break;
@@ -55,10 +65,11 @@ namespace PowerlessHeroes.Example
         static void Show(TextWriter output)
         {
             output.WriteLine($"scene: {SceneManager.GetActiveScene().name}");
-            foreach (var t in Object.FindObjectsOfType<TMPro.TMP_Text>().Where(t => t.enabled))
-                output.WriteLine($"  {t.gameObject.name}: {t.text.Replace("\n", " | ")}");
-            foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled))
-                output.WriteLine($"  {t.gameObject.name}: {t.text.Replace("\n", " | ")}");
+            var texts = Object.FindObjectsOfType<TMPro.TMP_Text>().Select(t => (t.enabled, t.gameObject, t.text))
+                .Concat(Object.FindObjectsOfType<UnityEngine.UI.Text>().Select(t => (t.enabled, t.gameObject, t.text)));
+            foreach (var (enabled, holder, text) in texts)
+                if (enabled && holder.GetComponentInParent<Canvas>()?.enabled != false) // a hidden canvas shows nothing
+                    output.WriteLine($"  {holder.name}: {text.Replace("\n", " | ")}");
         }
 
         static void Get(string what, TextWriter output)

@@ -8,7 +8,7 @@ namespace PowerlessHeroes.Example
     public static partial class Prefabs
     {
         public static Transform Root;
-        public static GameObject Bullet, Player, BloodSplatter;
+        public static GameObject Bullet, Player, BloodSplatter, Cash, ExplosionBox, Explosion, TinyExplosion, StoreShip, CrashShip, LaunchSequence;
 
         public static void Load()
         {
@@ -23,6 +23,54 @@ namespace PowerlessHeroes.Example
 
             BloodSplatter = New<SpriteRenderer>("Blood Splatter", Root).gameObject;
             Player = BuildPlayer();
+
+            var cash = New<script_cashMoney>("Cash", Root);
+            Set(cash, "render", cash.gameObject.AddComponent<SpriteRenderer>());
+            Set(cash, "megaMat", GameAssets.Mat("mega cash"));
+            Set(cash, "playerDroppedMat", GameAssets.Mat("dropped cash"));
+            Cash = cash.gameObject;
+
+            var box = New<BoxCollider>("Explosion Damage", Root);
+            box.isTrigger = true;
+            box.size = new Vector3(4, 2, 4);
+            box.tag = "Player Explosion";
+            box.gameObject.AddComponent<script_explosionDamageEnemy>();
+            ExplosionBox = box.gameObject;
+            Explosion = BuildExplosion("Explosion", small: false);
+            TinyExplosion = BuildExplosion("Tiny Explosion", small: true);
+
+            var store = New<script_store>("Store Ship", Root);
+            store.storeObject = New<MeshRenderer>("Store", store.transform).gameObject;
+            store.indicator = New<MeshRenderer>("Store Indicator", store.transform, new Vector3(0, 3, 0)).gameObject;
+            StoreShip = store.gameObject;
+
+            var crash = New<script_launchSequence_ship>("Crash Ship", Root);
+            Set(crash, "fallingShipObject", New<MeshRenderer>("Falling Ship", crash.transform, new Vector3(0, 30, 0)).gameObject);
+            Set(crash, "shipObject", StoreShip);
+            Set(crash, "explosionObject", Explosion);
+            CrashShip = crash.gameObject;
+
+            var launch = New<script_launchSequence>("Launch Sequence", Root);
+            Set(launch, "timeAlive", 3f);
+            Set(launch, "crashObject", CrashShip);
+            Set(launch, "planetObject", New<MeshRenderer>("Planet", launch.transform, new Vector3(0, 0, 10)).gameObject);
+            Set(launch, "planetMats", new[] { GameAssets.Mat("planet 0"), GameAssets.Mat("planet 1") });
+            GameObject mount = Obj("Camera Mount", launch.transform);
+            var launchCamera = New<script_launchCamera>("Launch Camera", launch.transform);
+            launchCamera.gameObject.AddComponent<Camera>();
+            Set(launchCamera, "cameraShake", 0.05f);
+            Set(launchCamera, "parentPosition", mount.transform);
+            LaunchSequence = launch.gameObject;
+        }
+
+        static GameObject BuildExplosion(string name, bool small)
+        {
+            var explosion = New<script_explosion>(name, Root);
+            explosion.collisionBox = ExplosionBox;
+            Set(explosion, "small", small);
+            Set(explosion, "tinySound", small);
+            explosion.gameObject.AddComponent<SpriteRenderer>();
+            return explosion.gameObject;
         }
 
         /// <summary>A controller player: 13 AudioSources (0-3 shoot, 4 reload, 5 dry shot, 6 change slot, 7 change category,

@@ -1,4 +1,5 @@
-// The example: starts the game at a scene (default: build index 0) and reads input commands from stdin,
+// The example: starts the game at a scene (default: build index 0; a second argument: how many controller
+// players the shared RoundGlobalType holds) and reads input commands from stdin,
 // one a line, until its end. See README.md for the commands.
 using System;
 using System.IO;
@@ -9,7 +10,7 @@ namespace PowerlessHeroes.Example
     {
         public static void Main(string[] args)
         {
-            Host.Start(args.Length > 0 ? args[0] : null, Path.Combine(AppContext.BaseDirectory, "Assets"));
+            Host.Start(args.Length > 0 ? args[0] : null, Path.Combine(AppContext.BaseDirectory, "Assets"), args.Length > 1 ? int.Parse(args[1]) : 1);
             string line;
             while ((line = Console.ReadLine()) != null) Host.Run(line, Console.Out);
         }

@@ -52,7 +52,7 @@ namespace PowerlessHeroes.Example
             foreach (string track in new[] { "roundMusic", "storeMusic", "roundEndMusic", "bossMusic" }) Set(music, track, music.gameObject.AddComponent<AudioSource>());
 
             GameObject rig = Obj("Camera Rig", null, new Vector3(0, 7, -7));
-            var camera = New<script_camera>("Camera", null, new Vector3(0, 7, -7));
+            var camera = New<script_camera>("Camera", rig.transform);
             camera.gameObject.AddComponent<Camera>();
             camera.cameraParent = rig;
             camera.gameRotation = 45f;

@@ -1,5 +1,6 @@
 // The build list and one builder per scene: each creates only what that scene's scripts look up.
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static PowerlessHeroes.Example.Build;
@@ -23,6 +24,8 @@ namespace PowerlessHeroes.Example
                 {
                     "map_hub" => Hub,
                     "map_mapSelect" => MapSelect,
+                    "map_shootingRange" => () => Map(shootingRange: true),
+                    "map_toxicOutpost" => () => Map(shootingRange: false),
                     _ => null,
                 });
         }

@@ -37,7 +37,7 @@ namespace PowerlessHeroes.Example
             W("Acid Sprayer", MachineGun, 650, 2, 40, 1, 0.08f, 2f, 20, 0.6f, true);
             W("Burst Rifle", MachineGun, 550, 6, 24, 1, 0.12f, 1.8f, 40, 1.2f, true);
             W("LMG", MachineGun, 800, 6, 80, 1, 0.09f, 3.5f, 35, 1.3f, true);
-            W("Bouncer", MachineGun, 700, 4, 40, 1, 0.1f, 2f, 25, 2f, true);
+            W("Bouncer", MachineGun, 700, 4, 40, 1, 0.1f, 2f, 25, 2f, true).ricochetTimesBeforeDestroy = 3;
 
             W("Pump Action", Shotgun, 350, 20, 6, 6, 0.8f, 2f, 25, 0.4f);
             W("Double Barrel", Shotgun, 400, 28, 2, 8, 0.3f, 1.8f, 25, 0.35f);
@@ -45,7 +45,7 @@ namespace PowerlessHeroes.Example
             W("Blunderbuss", Shotgun, 600, 40, 1, 12, 0.5f, 2.5f, 20, 0.3f);
             W("Dragon Breath", Shotgun, 700, 18, 6, 6, 0.8f, 2f, 20, 0.4f);
             W("Frost Scatter", Shotgun, 700, 18, 6, 6, 0.8f, 2f, 20, 0.4f);
-            W("Slug Thrower", Shotgun, 500, 30, 5, 1, 0.9f, 2f, 40, 0.8f);
+            W("Slug Thrower", Shotgun, 500, 30, 5, 1, 0.9f, 2f, 40, 0.8f).enemyHitCount = 3;
             W("Auto Shotty", Shotgun, 900, 16, 12, 6, 0.3f, 2.5f, 25, 0.4f, true);
 
             W("Snub Nose", Pistol, 100, 6, 6, 1, 0.3f, 1.2f, 30, 0.8f);
@@ -55,7 +55,7 @@ namespace PowerlessHeroes.Example
             W("Pea Shooter", Pistol, 0, 5, 12, 1, 0.25f, 1f, 30, 1f);
             W("Twin Nines", Pistol, 250, 5, 24, 1, 0.12f, 1.4f, 30, 1f, true);
             W("Derringer", Pistol, 150, 15, 2, 1, 0.3f, 1f, 30, 0.6f);
-            W("Marksman", Pistol, 400, 25, 8, 1, 0.7f, 1.6f, 50, 1.5f);
+            W("Marksman", Pistol, 400, 25, 8, 1, 0.7f, 1.6f, 50, 1.5f).enemyHitCount = 2;
 
             W("Rocket Launcher", Hitech, 1200, 30, 1, 1, 1f, 2.5f, 15, 2f);
             W("Tesla Coil", Hitech, 1000, 4, 20, 1, 0.2f, 2f, 0, 0.5f);

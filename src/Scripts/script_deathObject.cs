@@ -33,12 +33,14 @@ public class script_deathObject : MonoBehaviour
         velocity.y -= 9.81f * Time.deltaTime;
         transform.position += velocity * Time.deltaTime;
 
+        //On the ground the remains slide to a stop
         if (transform.position.y <= groundY)
         {
             Vector3 landed = transform.position;
             landed.y = groundY;
             transform.position = landed;
-            velocity = Vector3.zero;
+            velocity.y = 0f;
+            velocity -= velocity * 3f * Time.deltaTime;
         }
     }
 }

@@ -14,15 +14,15 @@ namespace PowerlessHeroes.Tests
     {
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "powerless-heroes-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>Starts at that scene; setUp may change the data files first.</summary>
-        public Game(string scene, Action<Game> setUp = null, int seed = 1)
+        /// <summary>Starts at that scene with that many controller players; setUp may change the data files first.</summary>
+        public Game(string scene, Action<Game> setUp = null, int players = 1, int seed = 1)
         {
             Directory.CreateDirectory(DataPath);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
                 File.Copy(file, Path.Combine(DataPath, Path.GetFileName(file)));
             setUp?.Invoke(this);
             UnityEngine.Random.InitState(seed);
-            Host.Start(scene, DataPath);
+            Host.Start(scene, DataPath, players);
         }
 
         /// <summary>Runs input commands as the example reads them; returns what they printed.</summary>

@@ -1,0 +1,78 @@
+// Enemy types (one per behaviour) and their prefabs: the object with script_enemy is the root, tagged "Enemy",
+// with a collider, NavMeshAgent, AudioSources and the three elemental VisualEffects; its sprite is a child.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.VFX;
+using static PowerlessHeroes.Example.Build;
+
+namespace PowerlessHeroes.Example
+{
+    public static class Enemies
+    {
+        public const int Melee = 0;
+        public static readonly Dictionary<int, GameObject> Prefab = new Dictionary<int, GameObject>();
+
+        public static void Load()
+        {
+            Prefab.Clear();
+            GameAssets.Enemies.Clear();
+            EnemyType grunt = Type("Grunt", Melee, health: 10, damage: 10, speed: 2.5f, reach: 1f);
+            grunt.attackSpeed = 1f;
+            Prefab[Melee] = Build(grunt);
+        }
+
+        static EnemyType Type(string name, int behavior, float health, float damage, float speed, float reach)
+        {
+            var t = GameAssets.Create<EnemyType>(name);
+            t.name = name; t.behavior = behavior; t.health = health; t.damage = damage; t.speed = speed; t.distanceBeforeAttack = reach;
+            t.spawnWeight = 1f; t.experience = 10; t.knockback = 5f; t.aiUpdateSpeed = 0.25f; t.cashChance = 50f; t.cashNumberToSpawn = 2;
+            t.cameraShakeWhenHit = 0.2f; t.hitSoundType = 0;
+            t.spriteMat = new[] { GameAssets.Mat(name + " 1"), GameAssets.Mat(name + " 2") };
+            t.hitSpriteMat = GameAssets.Mat(name + " hit");
+            t.deathObject = new[] { DeathObject(name + " remains 1"), DeathObject(name + " remains 2") };
+            GameAssets.Enemies[behavior] = t;
+            return t;
+        }
+
+        static GameObject DeathObject(string name)
+        {
+            var remains = Obj(name, Prefabs.Root);
+            remains.AddComponent<script_deathObject>();
+            New<SpriteRenderer>("Remains Sprite", remains.transform);
+            return remains;
+        }
+
+        static GameObject Build(EnemyType type)
+        {
+            GameObject enemy = Obj(type.name, Prefabs.Root);
+            enemy.tag = "Enemy";
+            var script = enemy.AddComponent<script_enemy>();
+            enemy.AddComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
+            enemy.AddComponent<NavMeshAgent>();
+            enemy.AddComponent<Rigidbody>();
+            enemy.AddComponent<AudioSource>();
+            enemy.AddComponent<AudioSource>();
+            foreach (string particle in new[] { "particle_onFire", "particle_onIce", "particle_onAcid" })
+                Set(script, particle, New<VisualEffect>(particle, enemy.transform));
+            foreach (var (field, name) in new[] { ("sprite_makeoverLips", "Makeover Lips"), ("sprite_haircut", "Haircut") })
+            {
+                GameObject look = Obj(name, enemy.transform);
+                look.SetActive(false);
+                Set(script, field, look);
+            }
+
+            GameObject sprite = Obj("Enemy Sprite", enemy.transform);
+            New<SpriteRenderer>("Sprite", sprite.transform);
+            sprite.AddComponent<Animator>();
+
+            script.parent = enemy;
+            script.spriteRenderer = sprite;
+            script.spriteYOffset = 0.5f;
+            script.enemyType = type;
+            script.bloodSplatter = Prefabs.BloodSplatter;
+            Set(script, "cashObject", Prefabs.Cash);
+            return enemy;
+        }
+    }
+}
