@@ -200,3 +200,201 @@ namespace PowerlessHeroes.Tests
         }
     }
 }
+
+namespace PowerlessHeroes.Tests
+{
+    public class WaveTests
+    {
+        /// <summary>Shoots every enemy on the map with a one-shot pistol, bringing each in front of the player first.</summary>
+        static void ShootAllEnemies(Game game, Vector3 from)
+        {
+            foreach (var enemy in Game.FindAll<script_enemy>())
+            {
+                game.Run(Map.AimAt(from, from + Vector3.forward));
+                enemy.transform.position = from + new Vector3(0, 0.25f, 3);
+                game.Run(Map.Pull());
+                game.Run("wait 0.2");
+            }
+        }
+
+        /// <summary>Shoots the wave's enemies as they come until the wave ends (stopping on that frame).</summary>
+        static void FinishWave(Game game)
+        {
+            var globals = Game.Find<Globals>();
+            for (int i = 0; i < 10 && !globals.intermission; i++)
+            {
+                ShootAllEnemies(game, globals.player[0].transform.position);
+                for (int frame = 0; frame < 60 && !globals.intermission; frame++) game.Run("wait 0.016");
+            }
+            Assert.True(globals.intermission);
+        }
+
+        [Fact]
+        public void TheIntermissionCountsDownAndEndsWhenEveryPlayerPressesBack()
+        {
+            using var game = new Game("map_shootingRange", players: 2);
+            Assert.Contains("Wave Counter: Intermission: 14 | Up Next: 1", game.Run(Map.Landed, "show"));
+            Assert.Contains("Wave Counter: Intermission: 12", game.Run("wait 2", "show"));
+            game.Run("press Back 1", "wait 0.1");
+            Assert.True(Game.Find<Globals>().intermission);
+            game.Run("press Back 2", "wait 0.1");
+            Assert.Contains("Wave Counter: Wave: 1", game.Run("show"));
+            Assert.False(Game.Find<Globals>().intermission);
+        }
+
+        [Fact]
+        public void EnemiesRiseAtTheSpawnPositionsChaseTheNearestPlayerAndHitInReach()
+        {
+            using var game = new Game("map_shootingRange");
+            game.Run(Map.Landed, Map.SkipIntermission, "wait 0.1");
+            var spawns = Game.Find<script_spawnAI>().spawnPositions.Select(t => t.position).ToArray();
+            var enemies = Game.FindAll<script_enemy>();
+            Assert.NotEmpty(enemies);
+            Assert.All(enemies, e => Assert.True(spawns.Min(s => Vector3.Distance(s, e.transform.position)) < 4f));
+            Assert.Equal("roundMusic", Playing());
+
+            float before = Vector3.Distance(enemies[0].transform.position, Vector3.zero);
+            game.Run("wait 2");
+            Assert.True(Vector3.Distance(enemies[0].transform.position, Vector3.zero) < before - 2f);
+
+            game.Run("wait 8");
+            var globals = Game.Find<Globals>();
+            Assert.True(globals.player_health[0] < 100f);
+            Assert.False(globals.flawlessRound);
+        }
+
+        static string Playing() => Game.Find<script_musicControl>() is var m
+            ? new[] { "roundMusic", "storeMusic", "roundEndMusic", "bossMusic" }.Single(f => ((AudioSource)Build.Get(m, f)).isPlaying) : null;
+
+        [Fact]
+        public void AFlawlessWaveEndsWhenAllAreSpawnedAndDeadAndPaysDouble()
+        {
+            using var game = new Game("map_shootingRange");
+            GameAssets.Enemies[Enemies.Melee].cashChance = 0;
+            var globals = Game.Find<Globals>();
+            globals.quickMod_pistolDamage = 2f;
+            game.Run(Map.Pull()); game.Run("wait 1.1");
+            game.Run(Map.Landed, Map.SkipIntermission, "wait 1");
+            FinishWave(game);
+            Assert.Equal("roundEndMusic", Playing());
+            Assert.Equal(2 * 140 / 7, WaveReward(game));
+            Assert.Contains("Flawless Victory: Flawless Victory!", game.Run("show"));
+        }
+
+        /// <summary>The cash the wave end queued: counted on the frame it arrives (queued plus already dropped).</summary>
+        static int WaveReward(Game game)
+        {
+            var globals = Game.Find<Globals>();
+            for (int frame = 0; frame < 60 && (int)Build.Get(globals, "cashQueueBalance") == 0; frame++) game.Run("wait 0.016");
+            return (int)Build.Get(globals, "cashQueueBalance") + Game.FindAll<script_cashMoney>().Length;
+        }
+
+        [Fact]
+        public void APlayerKilledInAWaveComesBackWhenItEndsWithTheSingleReward()
+        {
+            using var game = new Game("map_shootingRange", players: 2);
+            GameAssets.Enemies[Enemies.Melee].cashChance = 0;
+            GameAssets.Enemies[Enemies.Melee].damage = 100f;
+            var globals = Game.Find<Globals>();
+            globals.quickMod_pistolDamage = 2f;
+            game.Run(Map.Pull()); game.Run("wait 1.1");
+            game.Run(Map.Landed, "press Back 1", "press Back 2", "wait 1");
+
+            var second = globals.player[1];
+            second.transform.position = new Vector3(5, 0, 0);
+            Game.FindAll<script_enemy>()[0].transform.position = new Vector3(5, 0.25f, 0.8f);
+            game.Run("wait 1.5");
+            Assert.True(second == null);
+            Assert.False(globals.playerAlive[1]);
+            FinishWave(game);
+            Assert.True(globals.playerAlive[1]);
+            Assert.Equal(100f, globals.player_health[1]);
+            Assert.NotNull(globals.player[1]);
+            Assert.Equal(140 / 7, WaveReward(game));
+            Assert.DoesNotContain("Flawless Victory", game.Run("show"));
+        }
+    }
+}
+
+namespace PowerlessHeroes.Tests
+{
+    public class CashTests
+    {
+        [Fact]
+        public void DroppedCashHomesInOnThePlayersAndPaysEveryoneWithThePickupSound()
+        {
+            using var game = new Game("map_shootingRange", players: 2);
+            game.Run(Map.Landed);
+            var cash = Object.Instantiate(Prefabs.Cash, new Vector3(4, 0, 4), Quaternion.identity).GetComponent<script_cashMoney>();
+            game.Run("wait 0.1");
+            float value = cash.value;
+            Assert.InRange(value, 5, 10);
+            game.Run("wait 3");
+            Assert.True(cash == null);
+            var globals = Game.Find<Globals>();
+            Assert.Equal(new[] { value, value }, globals.player_cash.Take(2));
+            Assert.True(GameObject.Find("Cash Pickup").GetComponent<AudioSource>().isPlaying);
+        }
+
+        [Fact]
+        public void DpadUpThrowsTenCashThatTheNearestPlayerPicksUp()
+        {
+            using var game = new Game("map_shootingRange", players: 2);
+            game.Run(Map.Landed, "press Return", "wait 0.1");
+            var globals = Game.Find<Globals>();
+            game.Run("axis Dpad Vertical 1 1", "wait 0.05", "axis Dpad Vertical 1 0");
+            Assert.Equal(99989f, globals.player_cash[0]);
+            var cash = Game.Find<script_cashMoney>();
+            Assert.True(cash.playerTraded);
+            Assert.Equal(10f, cash.value);
+
+            globals.player[0].transform.position = new Vector3(-8, 0, 0);
+            game.Run("wait 0.5");
+            globals.player[1].transform.position = cash.transform.position + new Vector3(0.5f, 0, 0);
+            game.Run("wait 2");
+            Assert.True(cash == null);
+            Assert.Equal(new[] { 99989f, 100009f }, globals.player_cash.Take(2));
+        }
+    }
+
+    public class HudTests
+    {
+        [Fact]
+        public void ThePlayerHudFollowsItsPlayerAndTheHudsOfAbsentPlayersAreRemoved()
+        {
+            using var game = new Game("map_shootingRange");
+            string shown = game.Run(Map.Landed, "show");
+            Assert.Contains("Player 1 Cash: $0.00", shown);
+            Assert.Contains("Player 1 Weapon: Pea Shooter : 0 / INF", shown);
+            Assert.Null(GameObject.Find("Player 2"));
+
+            shown = game.Run("press Return", "press Y 1", "wait 0.1", "show");
+            Assert.Contains("Player 1 Cash: $99,999.00", shown);
+            Assert.Contains("Player 1 Weapon: Slot Empty", shown);
+            Game.Find<Globals>().player_health[0] = 40f;
+            game.Run("wait 0.1");
+            var hud = Game.Find<script_playerHud>();
+            Assert.Equal(0.4f, hud.healthBar.value, 3);
+            Assert.Same(GameAssets.Heroes[0].headshot, hud.headshot.sprite);
+            Assert.Same(hud.selectedWeaponSprites[1], hud.selectedWeapon.sprite);
+        }
+    }
+
+    public class CameraTests
+    {
+        [Fact]
+        public void TheCameraFollowsThePlayersMidpointZoomsOutToFitThemAndShakesFromExplosions()
+        {
+            using var game = new Game("map_shootingRange", players: 2);
+            game.Run("wait 5.6");
+            Assert.NotNull(GameObject.Find("Explosion(Clone)")); // the crash
+            Assert.True(Game.Find<Globals>().camera_cameraShake > 0.5f);
+
+            var camera = Game.Find<script_camera>();
+            game.Run("axis Horizontal 2 1", "wait 2", "axis Horizontal 2 0", "wait 3");
+            Assert.InRange(camera.cameraParent.transform.position.x, 4.5f, 5.5f);
+            Assert.True(camera.distanceFromPlayer > 15f);
+            Assert.InRange(camera.cameraParent.transform.position.y, camera.distanceFromPlayer - 1, camera.distanceFromPlayer + 1);
+        }
+    }
+}
