@@ -10,12 +10,16 @@ namespace PowerlessHeroes.Example
     {
         static readonly Vector3 PlayerSpawn = Vector3.zero;
 
+        /// <summary>Where script_apiHandler posts (scene data): the telemetry stand-in's address, or null for the script's own default.</summary>
+        public static string TelemetryAddress;
+
         /// <summary>"Globals" and the objects its Awake and Start look up; returns the HUD canvas.</summary>
         static Transform GlobalsScene(bool hub)
         {
             GameObject g = Obj("Globals");
             var globals = g.AddComponent<Globals>();
-            g.AddComponent<script_apiHandler>();
+            var apiHandler = g.AddComponent<script_apiHandler>();
+            if (TelemetryAddress != null) Set(apiHandler, "host", TelemetryAddress);
             globals.audio_gameOver = g.AddComponent<AudioSource>();
             globals.playerAssignment = GameAssets.Round;
             globals.playerObject = Prefabs.Player;

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using PowerlessHeroes.Example;
+using PowerlessHeroes.Telemetry;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -15,8 +16,9 @@ namespace PowerlessHeroes.Tests
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "powerless-heroes-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>Starts at that scene with that many controller players; setUp may change the data files first.</summary>
-        public Game(string scene, Action<Game> setUp = null, int players = 1, int seed = 1)
+        public Game(string scene, Action<Game> setUp = null, int players = 1, int seed = 1, bool telemetry = false)
         {
+            if (telemetry) Scenes.TelemetryAddress = (Telemetry = new TelemetryServer()).Address;
             Directory.CreateDirectory(DataPath);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
                 File.Copy(file, Path.Combine(DataPath, Path.GetFileName(file)));
@@ -33,6 +35,9 @@ namespace PowerlessHeroes.Tests
             return output.ToString();
         }
 
+        /// <summary>The telemetry stand-in, when the game was started with one (as the example always is).</summary>
+        public readonly TelemetryServer Telemetry;
+
         public string Scene => SceneManager.GetActiveScene().name;
         public string ReadData(string file) => File.ReadAllText(Path.Combine(DataPath, file));
         public void WriteData(string file, string content) => File.WriteAllText(Path.Combine(DataPath, file), content);
@@ -42,6 +47,8 @@ namespace PowerlessHeroes.Tests
         public void Dispose()
         {
             UnityEngine.Engine.Reset();
+            Telemetry?.Dispose();
+            Scenes.TelemetryAddress = null;
             Directory.Delete(DataPath, true);
         }
     }

@@ -18,6 +18,31 @@ namespace PowerlessHeroes.Tests
         }
 
         public static string[] Pull(string trigger = "Right Trigger 1") => new[] { $"axis {trigger} 1", "wait 0.05", $"axis {trigger} 0", "wait 0.05" };
+
+        /// <summary>Shoots every enemy on the map (set the pistol to kill in one shot), bringing each in front of player 1 first.</summary>
+        public static void ShootAllEnemies(Game game)
+        {
+            foreach (var enemy in Game.FindAll<script_enemy>())
+            {
+                Vector3 from = Game.Find<Globals>().player[0].transform.position;
+                game.Run(AimAt(from, from + Vector3.forward));
+                enemy.transform.position = from + new Vector3(0, 0.25f, 3);
+                game.Run(Pull());
+                game.Run("wait 0.2");
+            }
+        }
+
+        /// <summary>Shoots the wave's enemies as they come until the wave ends (stopping on that frame).</summary>
+        public static void FinishWave(Game game)
+        {
+            var globals = Game.Find<Globals>();
+            for (int i = 0; i < 10 && !globals.intermission; i++)
+            {
+                ShootAllEnemies(game);
+                for (int frame = 0; frame < 60 && !globals.intermission; frame++) game.Run("wait 0.016");
+            }
+            Assert.True(globals.intermission);
+        }
     }
 
     public class LaunchTests
@@ -205,30 +230,6 @@ namespace PowerlessHeroes.Tests
 {
     public class WaveTests
     {
-        /// <summary>Shoots every enemy on the map with a one-shot pistol, bringing each in front of the player first.</summary>
-        static void ShootAllEnemies(Game game, Vector3 from)
-        {
-            foreach (var enemy in Game.FindAll<script_enemy>())
-            {
-                game.Run(Map.AimAt(from, from + Vector3.forward));
-                enemy.transform.position = from + new Vector3(0, 0.25f, 3);
-                game.Run(Map.Pull());
-                game.Run("wait 0.2");
-            }
-        }
-
-        /// <summary>Shoots the wave's enemies as they come until the wave ends (stopping on that frame).</summary>
-        static void FinishWave(Game game)
-        {
-            var globals = Game.Find<Globals>();
-            for (int i = 0; i < 10 && !globals.intermission; i++)
-            {
-                ShootAllEnemies(game, globals.player[0].transform.position);
-                for (int frame = 0; frame < 60 && !globals.intermission; frame++) game.Run("wait 0.016");
-            }
-            Assert.True(globals.intermission);
-        }
-
         [Fact]
         public void TheIntermissionCountsDownAndEndsWhenEveryPlayerPressesBack()
         {
@@ -275,7 +276,7 @@ namespace PowerlessHeroes.Tests
             globals.quickMod_pistolDamage = 2f;
             game.Run(Map.Pull()); game.Run("wait 1.1");
             game.Run(Map.Landed, Map.SkipIntermission, "wait 1");
-            FinishWave(game);
+            Map.FinishWave(game);
             Assert.Equal("roundEndMusic", Playing());
             Assert.Equal(2 * 140 / 7, WaveReward(game));
             Assert.Contains("Flawless Victory: Flawless Victory!", game.Run("show"));
@@ -306,7 +307,7 @@ namespace PowerlessHeroes.Tests
             game.Run("wait 1.5");
             Assert.True(second == null);
             Assert.False(globals.playerAlive[1]);
-            FinishWave(game);
+            Map.FinishWave(game);
             Assert.True(globals.playerAlive[1]);
             Assert.Equal(100f, globals.player_health[1]);
             Assert.NotNull(globals.player[1]);

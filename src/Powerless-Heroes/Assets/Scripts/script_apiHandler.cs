@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class script_apiHandler : MonoBehaviour
 {
 
-    private string host = "https://telemetry.example";
+    [SerializeField] private string host = "https://telemetry.example";
 
     void Awake()
     {
