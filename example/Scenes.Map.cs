@@ -1,5 +1,6 @@
 // The gameplay maps (map_shootingRange, map_toxicOutpost): the Globals scene, the player HUDs, walls,
 // the spawn positions and the wave settings of "Spawn AI".
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.UI;
@@ -22,7 +23,11 @@ namespace PowerlessHeroes.Example
             globals.explosionObject = Prefabs.Explosion;
             globals.tinyExplosionObject = Prefabs.TinyExplosion;
 
-            for (int n = 1; n <= 4; n++) PlayerHud(GameObject.Find("Player " + n), n - 1);
+            for (int n = 1; n <= 4; n++)
+            {
+                PlayerHud(GameObject.Find("Player " + n), n - 1);
+                StoreHud(GameObject.Find("Store HUD " + n), n - 1);
+            }
 
             var volume = New<script_pauseBlur>("Global Volume");
             var profile = ScriptableObject.CreateInstance<VolumeProfile>();
@@ -63,6 +68,49 @@ namespace PowerlessHeroes.Example
             spawnAI.waveRewardIncrease = 35f;
             spawnAI.firstIntermissionTime = 20f;
             spawnAI.intermissionTimeMax = 20f;
+        }
+
+        /// <summary>"Store HUD n": the weapon store's category, its 8 rows, the selected weapon's stats and description,
+        /// the buy/sell bar and the balance.</summary>
+        static void StoreHud(GameObject holder, int playerID)
+        {
+            var store = holder.AddComponent<script_storeScreen>();
+            Transform t = holder.transform;
+            Color green = new Color(0.2f, 0.9f, 0.2f), red = new Color(0.9f, 0.2f, 0.2f), gray = new Color(0.6f, 0.6f, 0.6f);
+            Set(store, "playerID", playerID);
+            Set(store, "color_slotTextColor", new[] { Color.white, gray });
+            Set(store, "color_balance", new[] { Color.white });
+            Set(store, "sprite_descriptionBackgrounds", new[] { GameAssets.Sprite("slot 1 background"), GameAssets.Sprite("slot 2 background") });
+            Set(store, "image_descriptionBackground", New<Image>("Description Background", t));
+            Set(store, "image_weaponDisplayed", New<Image>("Weapon Displayed", t));
+            var outline = New<Image>("Purchase Bar Outline", t);
+            var fill = New<Image>("Purchase Bar Fill", t);
+            Set(store, "rect_purchaseBarOutline", outline.transform);
+            Set(store, "rect_purchaseBarFill", fill.transform);
+            Set(store, "image_purchaseBarOutline", outline);
+            Set(store, "image_purchaseBarFill", fill);
+            Set(store, "purchaseBarFill_max", 400f);
+            Set(store, "purchaseBarOutline_max", 410f);
+            Set(store, "color_purchaseBarFill", new[] { green, red });
+            Set(store, "color_purchaseBarOutline", new[] { green, red });
+            Set(store, "color_purchaseBarText", new[] { Color.white, red });
+            foreach (var (field, name) in new[] { ("text_slotOne", "Store Slot 1"), ("text_slotTwo", "Store Slot 2"), ("text_statsLeft", "Store Stats Left"),
+                ("text_statsRight", "Store Stats Right"), ("text_description", "Store Description"), ("text_purchaseBar", "Store Purchase Bar"),
+                ("text_balance", "Store Balance"), ("text_catagoryText", "Store Category") })
+                Set(store, field, Text(name, t));
+            Set(store, "sprite_selectionSideBackgrounds", new[] { "pistols", "shotguns", "machine guns", "hi-tech" }.Select(c => GameAssets.Sprite(c)).ToArray());
+            Set(store, "image_selectionSideBackground", New<Image>("Selection Background", t));
+            Set(store, "string_catagoryTextOptions", new[] { "Pistols", "Shotguns", "Machine Guns", "Hi-Tech" });
+            Set(store, "selection_colorOptions", new[] { new Color(1f, 0.8f, 0.3f), new Color(0.9f, 0.4f, 0.2f), new Color(0.3f, 0.7f, 1f), new Color(0.7f, 0.4f, 1f) });
+            var rows = new script_storeScreen_weaponOption[8];
+            for (int i = 0; i < rows.Length; i++)
+            {
+                rows[i] = New<script_storeScreen_weaponOption>("Store Row " + (i + 1), t);
+                Set(rows[i], "weaponName_text", Text($"Store Row {i + 1} Weapon", rows[i].transform));
+                Set(rows[i], "selected_object", Text($"Store Row {i + 1} Selected", rows[i].transform, ">").gameObject);
+                Set(rows[i], "backgroundSprite", New<Image>("Row Background", rows[i].transform));
+            }
+            Set(store, "script_storeOptions", rows);
         }
 
         /// <summary>"Player n": health bars, cash, headshot, slot and weapon text for player playerID.</summary>
