@@ -10,7 +10,8 @@ namespace PowerlessHeroes.Example
 {
     public static class Enemies
     {
-        public const int Melee = 0;
+        public const int Melee = 0, Blaster = 1, Dumdum = 2, Charger = 3, Gunner = 4;
+        public static GameObject Miniboss;
         public static readonly Dictionary<int, GameObject> Prefab = new Dictionary<int, GameObject>();
 
         public static void Load()
@@ -20,6 +21,40 @@ namespace PowerlessHeroes.Example
             EnemyType grunt = Type("Grunt", Melee, health: 10, damage: 10, speed: 2.5f, reach: 1f);
             grunt.attackSpeed = 1f;
             Prefab[Melee] = Build(grunt);
+
+            EnemyType blaster = Type("Blaster", Blaster, health: 8, damage: 20, speed: 3f, reach: 1.2f);
+            blaster.blaster_timeBeforeExplode = 0.6f;
+            blaster.blaster_hitRange = 2f;
+            blaster.blaster_explosionObject = Prefabs.EnemyExplosion;
+            Prefab[Blaster] = Build(blaster);
+
+            Prefab[Dumdum] = Build(Type("Dumdum", Dumdum, health: 30, damage: 15, speed: 1.5f, reach: 1f));
+
+            Prefab[Charger] = Build(ChargerType("Charger", 25f));
+            EnemyType brute = ChargerType("Brute", 120f);
+            brute.bossEnemy = true;
+            Miniboss = Build(brute);
+
+            EnemyType gunner = Type("Gunner", Gunner, health: 15, damage: 10, speed: 2f, reach: 6f);
+            gunner.gunner_timeBetweenShots = 1.5f;
+            gunner.gunner_bulletSpeed = 10f;
+            gunner.gunner_range = 8f;
+            gunner.gunner_weaponEquipped = GameAssets.Create<WeaponType>("Gunner Blaster");
+            gunner.gunner_weaponEquipped.name = "Gunner Blaster";
+            gunner.gunner_weaponEquipped.bulletType = GameAssets.Create<BulletType>("Gunner Bullet");
+            gunner.gunner_weaponEquipped.bulletType.bulletObject = Prefabs.Bullet;
+            gunner.gunner_weaponEquipped.enemyHitCount = 1;
+            Prefab[Gunner] = Build(gunner);
+        }
+
+        static EnemyType ChargerType(string name, float health)
+        {
+            EnemyType t = Type(name, Charger, health, damage: 20, speed: 2f, reach: 1f);
+            t.charger_chargeSpeed = 12f;
+            t.charger_chargeCooldownTime = 2f;
+            t.charger_stunTime = 2f;
+            t.charger_maxChargeTime = 1.5f;
+            return t;
         }
 
         static EnemyType Type(string name, int behavior, float health, float damage, float speed, float reach)
@@ -31,7 +66,7 @@ namespace PowerlessHeroes.Example
             t.spriteMat = new[] { GameAssets.Mat(name + " 1"), GameAssets.Mat(name + " 2") };
             t.hitSpriteMat = GameAssets.Mat(name + " hit");
             t.deathObject = new[] { DeathObject(name + " remains 1"), DeathObject(name + " remains 2") };
-            GameAssets.Enemies[behavior] = t;
+            GameAssets.Enemies.TryAdd(behavior, t);
             return t;
         }
 
@@ -72,6 +107,16 @@ namespace PowerlessHeroes.Example
             script.enemyType = type;
             script.bloodSplatter = Prefabs.BloodSplatter;
             Set(script, "cashObject", Prefabs.Cash);
+
+            // The charger's stars, spinning over its head while it is stunned.
+            var stunned = New<script_stunnedObject>("Stunned", enemy.transform);
+            stunned.parent = enemy;
+            stunned.parentYOffset = 1.2f;
+            stunned.spinSpeed = 180f;
+            stunned.ring = New<SpriteRenderer>("Ring", stunned.transform).gameObject;
+            stunned.stars = new[] { New<SpriteRenderer>("Star 1", stunned.transform).gameObject, New<SpriteRenderer>("Star 2", stunned.transform).gameObject };
+            stunned.starSpeed = new[] { 90f, -120f };
+            script.stunnedObject = stunned.gameObject;
             return enemy;
         }
     }

@@ -8,7 +8,9 @@ namespace PowerlessHeroes.Example
     public static partial class Prefabs
     {
         public static Transform Root;
-        public static GameObject Bullet, Player, BloodSplatter, Cash, ExplosionBox, Explosion, TinyExplosion, StoreShip, CrashShip, LaunchSequence;
+        public static GameObject Bullet, Player, BloodSplatter, Cash, ExplosionBox, Explosion, TinyExplosion, StoreShip, CrashShip, LaunchSequence,
+            EnemyExplosion, ElectricBullet, ElectricBolt, SpikeTrap, Mine, Rocket, Airstrike,
+            RamrodSpawner, TrainSpawner, Bomb, HealingPickup;
 
         public static void Load()
         {
@@ -38,6 +40,14 @@ namespace PowerlessHeroes.Example
             ExplosionBox = box.gameObject;
             Explosion = BuildExplosion("Explosion", small: false);
             TinyExplosion = BuildExplosion("Tiny Explosion", small: true);
+            var enemyBox = Object.Instantiate(ExplosionBox, Root);
+            enemyBox.name = "Enemy Explosion Damage";
+            enemyBox.tag = "Enemy Explosion";
+            EnemyExplosion = BuildExplosion("Enemy Explosion", small: false);
+            EnemyExplosion.GetComponent<script_explosion>().collisionBox = enemyBox;
+
+            BuildWeaponObjects();
+            BuildHazards();
 
             var store = New<script_store>("Store Ship", Root);
             store.storeObject = New<MeshRenderer>("Store", store.transform).gameObject;
@@ -61,6 +71,110 @@ namespace PowerlessHeroes.Example
             Set(launchCamera, "cameraShake", 0.05f);
             Set(launchCamera, "parentPosition", mount.transform);
             LaunchSequence = launch.gameObject;
+        }
+
+        /// <summary>What the special weapons fire or drop.</summary>
+        static void BuildWeaponObjects()
+        {
+            ElectricBullet = Obj("Electric Bullet", Root);
+            Set(ElectricBullet.AddComponent<script_bullet>(), "electric_audioSource", ElectricBullet.AddComponent<AudioSource>());
+            New<SpriteRenderer>("Bolt Sprite", ElectricBullet.transform).material = GameAssets.Mat("bolt");
+            New<SpriteRenderer>("Bolt Glow", ElectricBullet.transform).material = GameAssets.Mat("bolt glow");
+            var bolt = New<script_electricBoltConnector>("Electric Bolt", Root);
+            New<MeshRenderer>("Bolt", bolt.transform).material = GameAssets.Mat("bolt");
+            ElectricBolt = bolt.gameObject;
+
+            var trap = New<script_bullet_spikeTrap>("Spike Trap", Root);
+            trap.gameObject.AddComponent<script_bullet>();
+            var trapArea = trap.gameObject.AddComponent<BoxCollider>();
+            trapArea.isTrigger = true;
+            trapArea.size = new Vector3(2, 2, 2);
+            Set(trap, "spikeObject", New<MeshRenderer>("Spikes", trap.transform).gameObject);
+            Set(trap, "damage", 10f);
+            SpikeTrap = trap.gameObject;
+
+            var mine = New<script_mine>("Mine", Root);
+            mine.gameObject.AddComponent<script_bullet>();
+            mine.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            mine.tag = "Player Mine";
+            mine.damage = 25f;
+            Set(mine, "explosionObject", Explosion);
+            Mine = mine.gameObject;
+
+            var rocket = New<script_bullet_rocket>("Rocket", Root);
+            rocket.self = rocket.gameObject;
+            rocket.damage = 20f;
+            rocket.startY = 15f;
+            rocket.rocketSpeed = 20f;
+            rocket.explosionObject = Explosion;
+            Rocket = rocket.gameObject;
+            var airstrike = New<script_bullet_airstrike>("Airstrike", Root);
+            airstrike.rocketObject = Rocket;
+            airstrike.rocketCount = 5;
+            airstrike.positionRange = 3f;
+            airstrike.rocketWaitTimeRange = 1f;
+            airstrike.timeAlive = 3f;
+            Airstrike = airstrike.gameObject;
+        }
+
+        /// <summary>The map hazards: ramrods, the train, the bomb, the healing pickup.</summary>
+        static void BuildHazards()
+        {
+            var crack = New<script_groundCrack>("Ground Crack", Root);
+            crack.minScale = 0.8f;
+            crack.maxScale = 1.2f;
+            var ramrod = New<script_ramrod>("Ramrod", Root);
+            ramrod.tag = "Ramrod";
+            for (int i = 0; i < 6; i++) ramrod.gameObject.AddComponent<AudioSource>();
+            ramrod.gameObject.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+            var falling = ramrod.gameObject.AddComponent<BoxCollider>(); // hits what it falls on; removed once landed
+            falling.isTrigger = true;
+            falling.center = new Vector3(0, 0.5f, 0);
+            ramrod.damage = 20f;
+            ramrod.groundCrack = crack.gameObject;
+            ramrod.startHeight = 10f;
+            ramrod.fallSpeed = 20f;
+            ramrod.fallingSprite = GameAssets.Mat("ramrod falling");
+            ramrod.landedSprite = GameAssets.Mat("ramrod landed");
+            ramrod.spriteRenderer = New<SpriteRenderer>("Ramrod Sprite", ramrod.transform);
+            ramrod.cameraShake = 0.3f;
+            ramrod.health = 30f;
+            var warning = New<script_ramrodWarning>("Ramrod Warning", Root);
+            warning.gameObject.AddComponent<Animator>();
+            warning.ramrodObject = ramrod.gameObject;
+            warning.timer = 1f;
+            AnimationEventPlayer.Add(warning.gameObject, "SelfDestruct", 0.5f, "closeAnimation");
+            RamrodSpawner = New<script_ramrodSpawner>("Ramrod Spawner", Root).gameObject;
+            RamrodSpawner.GetComponent<script_ramrodSpawner>().ramrodObject = warning.gameObject;
+
+            var train = New<script_train>("Train", Root);
+            train.gameObject.AddComponent<AudioSource>();
+            train.gameObject.AddComponent<AudioSource>();
+            var body = train.gameObject.AddComponent<BoxCollider>();
+            body.isTrigger = true;
+            body.size = new Vector3(8, 2, 2);
+            var spawner = New<script_trainSpawner>("Train Spawner", Root);
+            spawner.trainObject = train.gameObject;
+            spawner.spawnPositionLeft = new Vector3(-25, 0, 8);
+            spawner.spawnPositionRight = new Vector3(25, 0, 8);
+            spawner.trainSpeed = 20f;
+            spawner.warningTime = 2f;
+            spawner.timeBeforeDestroy = 3f;
+            TrainSpawner = spawner.gameObject;
+
+            var bomb = New<script_bomb>("Bomb", Root);
+            bomb.bombObject = New<MeshRenderer>("Bomb Body", bomb.transform).gameObject;
+            bomb.textObject = New<TMPro.TextMeshPro>("Bomb Timer", bomb.transform).gameObject;
+            bomb.explosionObject = Explosion;
+            bomb.beepSound = bomb.gameObject.AddComponent<AudioSource>();
+            Set(bomb, "distanceAboveHead", 1.5f);
+            Set(bomb, "bombTimeBeforeExplosion", 30f);
+            Bomb = bomb.gameObject;
+
+            var heal = New<script_healingCollectable>("Healing Pickup", Root);
+            heal.amountHealed = 25f;
+            heal.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            HealingPickup = heal.gameObject;
         }
 
         static GameObject BuildExplosion(string name, bool small)
@@ -97,6 +211,10 @@ namespace PowerlessHeroes.Example
             Set(controller, "laserSightObject", laser.gameObject);
             controller.playerMarkerObject.GetComponent<MeshRenderer>().material = GameAssets.Mat("marker");
 
+            var feet = player.AddComponent<SphereCollider>(); // what triggers touch (trains, weapons); inside the body, so rays hit the body
+            feet.isTrigger = true;
+            feet.center = new Vector3(0, 0.3f, 0);
+            feet.radius = 0.3f;
             var body = New<CapsuleCollider>("Player Collider", player.transform, new Vector3(0, 0.5f, 0));
             body.tag = "Player Rigidbody";
             body.radius = 0.4f;

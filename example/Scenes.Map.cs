@@ -43,7 +43,7 @@ namespace PowerlessHeroes.Example
                 wall.size = new Vector3(2 * MapHalfSize, 2, 1);
                 wall.tag = "Wall";
             }
-            if (!shootingRange) Obj("Bomb Drop Location", null, new Vector3(6, 0, 6));
+            Object.Instantiate(Prefabs.HealingPickup, new Vector3(-6, 0, 6), Quaternion.identity);
 
             var spawnAI = Object.FindObjectOfType<script_spawnAI>();
             Set(spawnAI, "cashObject", Prefabs.Cash);
@@ -52,11 +52,19 @@ namespace PowerlessHeroes.Example
                 spawnAI.spawnPositions[i] = Obj("Enemy Spawn " + (i + 1), null, new Vector3(i % 2 == 0 ? -10 : 10, 0, i < 2 ? -10 : 10)).transform;
             spawnAI.leftBound = spawnAI.bottomBound = -MapHalfSize;
             spawnAI.rightBound = spawnAI.topBound = MapHalfSize;
-            spawnAI.enemyTypes = new[] { Enemies.Prefab[Enemies.Melee] };
-            spawnAI.enemyIntroductionWave = new[] { 1 };
+            spawnAI.enemyTypes = new[] { Enemies.Melee, Enemies.Blaster, Enemies.Dumdum, Enemies.Charger, Enemies.Gunner }.Select(b => Enemies.Prefab[b]).ToArray();
+            spawnAI.enemyIntroductionWave = new[] { 1, 2, 3, 4, 5 };
             spawnAI.enemyHealthBoostPerWave = 0.1f;
-            spawnAI.ramrodFirstWave = spawnAI.minibossFirstWave = 99;
-            Set(spawnAI, "trainDisabled", true);
+            spawnAI.minibossObject = Enemies.Miniboss;
+            spawnAI.minibossFirstWave = 6;
+            spawnAI.minibossWaveIncrease = 0.25f;
+            spawnAI.ramrodObject = Prefabs.RamrodSpawner;
+            spawnAI.ramrodFirstWave = shootingRange ? 99 : 2;
+            spawnAI.trainSpawner = Prefabs.TrainSpawner;
+            Set(spawnAI, "trainDisabled", shootingRange);
+            spawnAI.bombObject = Prefabs.Bomb;
+            spawnAI.bombDropsOnWave = new[] { 3, 8 };
+            if (!shootingRange) BombWall(Obj("Bomb Drop Location", null, new Vector3(6, 0, 6)).transform.position + new Vector3(0, 0, 2));
             spawnAI.firstWaveWeight = 3f;
             spawnAI.waveWeightIncrease = 2f;
             spawnAI.playerWeightMultiplier = 0.5f;
@@ -68,6 +76,20 @@ namespace PowerlessHeroes.Example
             spawnAI.waveRewardIncrease = 35f;
             spawnAI.firstIntermissionTime = 20f;
             spawnAI.intermissionTimeMax = 20f;
+        }
+
+        /// <summary>A wall the bomb breaks: a "Bomb Dropoff" spot with its wall mesh and collision.</summary>
+        static void BombWall(Vector3 position)
+        {
+            var dropoff = New<script_bombDropoff>("Bomb Dropoff", null, position);
+            dropoff.tag = "Bomb Dropoff";
+            dropoff.dropOffMesh = New<MeshRenderer>("Dropoff Marker", dropoff.transform).gameObject;
+            dropoff.wallToChange = new[] { New<MeshRenderer>("Bomb Wall Mesh", dropoff.transform, new Vector3(0, 1, 0.5f)) };
+            dropoff.wallBrokenMaterial = new[] { GameAssets.Mat("broken wall") };
+            var wall = New<BoxCollider>("Bomb Wall", dropoff.transform, new Vector3(0, 1, 0.5f));
+            wall.size = new Vector3(4, 2, 0.5f);
+            wall.tag = "Wall";
+            dropoff.collisionBoxToDestroy = wall.gameObject;
         }
 
         /// <summary>"Store HUD n": the weapon store's category, its 8 rows, the selected weapon's stats and description,

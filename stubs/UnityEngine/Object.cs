@@ -90,6 +90,7 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string t) => tag == t;
+        public void SendMessage(string methodName) { foreach (var mb in GetComponents<MonoBehaviour>()) Engine.Send(mb, methodName); }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();

@@ -1,0 +1,32 @@
+// The host's part of Unity's Animator: an animation event that calls a method of the object's scripts when
+// its clip ends: counted from when the object wakes or, with a bool parameter, from when a script sets it.
+using UnityEngine;
+
+namespace PowerlessHeroes.Example
+{
+    public class AnimationEventPlayer : MonoBehaviour
+    {
+        public string method;
+        public float clipTime;
+        public string boolParameter;
+        float elapsed;
+        bool fired;
+
+        public static void Add(GameObject holder, string method, float clipTime, string boolParameter = null)
+        {
+            var player = holder.AddComponent<AnimationEventPlayer>();
+            player.method = method;
+            player.clipTime = clipTime;
+            player.boolParameter = boolParameter;
+        }
+
+        void Update()
+        {
+            if (fired || (!string.IsNullOrEmpty(boolParameter) && !GetComponent<Animator>().GetBool(boolParameter))) return;
+            elapsed += Time.deltaTime;
+            if (elapsed < clipTime) return;
+            fired = true;
+            gameObject.SendMessage(method);
+        }
+    }
+}
