@@ -53,7 +53,7 @@ namespace PowerlessHeroes.Example
             t.charger_chargeSpeed = 12f;
             t.charger_chargeCooldownTime = 2f;
             t.charger_stunTime = 2f;
-            t.charger_maxChargeTime = 1.5f;
+            t.charger_maxChargeTime = 2f;
             return t;
         }
 

@@ -213,9 +213,9 @@ namespace PowerlessHeroes.Example
 
             var feet = player.AddComponent<SphereCollider>(); // what triggers touch (trains, weapons); inside the body, so rays hit the body
             feet.isTrigger = true;
-            feet.center = new Vector3(0, 0.3f, 0);
+            feet.center = new Vector3(0, 0.05f, 0);
             feet.radius = 0.3f;
-            var body = New<CapsuleCollider>("Player Collider", player.transform, new Vector3(0, 0.5f, 0));
+            var body = New<CapsuleCollider>("Player Collider", player.transform, new Vector3(0, 0.25f, 0));
             body.tag = "Player Rigidbody";
             body.radius = 0.4f;
             body.height = 1f;

@@ -8,7 +8,7 @@ namespace PowerlessHeroes.Example
 {
     public static partial class Scenes
     {
-        static readonly Vector3 PlayerSpawn = Vector3.zero;
+        static readonly Vector3 PlayerSpawn = new Vector3(0, 0.25f, 0); // the plane the game plays on: bullets and enemies keep to y = 0.25
 
         /// <summary>Where script_apiHandler posts (scene data): the telemetry stand-in's address, or null for the script's own default.</summary>
         public static string TelemetryAddress;

@@ -63,7 +63,7 @@ namespace PowerlessHeroes.Example
             spawnAI.trainSpawner = Prefabs.TrainSpawner;
             Set(spawnAI, "trainDisabled", shootingRange);
             spawnAI.bombObject = Prefabs.Bomb;
-            spawnAI.bombDropsOnWave = new[] { 3, 8 };
+            spawnAI.bombDropsOnWave = new[] { 1, 5 };
             if (!shootingRange) BombWall(Obj("Bomb Drop Location", null, new Vector3(6, 0, 6)).transform.position + new Vector3(0, 0, 2));
             spawnAI.firstWaveWeight = 3f;
             spawnAI.waveWeightIncrease = 2f;

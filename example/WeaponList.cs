@@ -66,7 +66,7 @@ namespace PowerlessHeroes.Example
             var tesla = W("Tesla Coil", Hitech, 1000, 4, 20, 1, 0.2f, 2f, 0, 0.5f);
             tesla.electricShock = true; tesla.electricShockEnemyCount = 3; tesla.electricShockRefreshRate = 0.3f; tesla.electricShockReach = 6f;
             tesla.electrickShockObject = Prefabs.ElectricBolt; tesla.electricalSound = GameAssets.Clip("zap"); tesla.bulletType.bulletObject = Prefabs.ElectricBullet;
-            W("Boomerang", Hitech, 600, 10, 1, 1, 0.5f, 0.5f, 20, 1.5f).boomerang = true;
+            W("Boomerang", Hitech, 600, 10, 1, 1, 0.5f, 0.5f, 6, 1.5f).boomerang = true;
             W("Holy Water", Hitech, 800, 8, 10, 1, 0.3f, 2f, 20, 1f).holyDamage = true;
             W("Makeover Ray", Hitech, 700, 3, 20, 1, 0.15f, 2f, 25, 1f, true).makeover = true;
             W("Hair Clipper", Hitech, 700, 3, 20, 1, 0.15f, 2f, 25, 1f, true).haircut = true;
