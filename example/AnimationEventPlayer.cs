@@ -9,21 +9,23 @@ namespace PowerlessHeroes.Example
         public string method;
         public float clipTime;
         public string boolParameter;
+        public bool unscaledTime; // the clip plays at full speed whatever Time.timeScale is
         float elapsed;
         bool fired;
 
-        public static void Add(GameObject holder, string method, float clipTime, string boolParameter = null)
+        public static void Add(GameObject holder, string method, float clipTime, string boolParameter = null, bool unscaledTime = false)
         {
             var player = holder.AddComponent<AnimationEventPlayer>();
             player.method = method;
             player.clipTime = clipTime;
             player.boolParameter = boolParameter;
+            player.unscaledTime = unscaledTime;
         }
 
         void Update()
         {
             if (fired || (!string.IsNullOrEmpty(boolParameter) && !GetComponent<Animator>().GetBool(boolParameter))) return;
-            elapsed += Time.deltaTime;
+            elapsed += unscaledTime ? Engine.FrameTime : Time.deltaTime;
             if (elapsed < clipTime) return;
             fired = true;
             gameObject.SendMessage(method);

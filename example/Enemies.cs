@@ -10,7 +10,7 @@ namespace PowerlessHeroes.Example
 {
     public static class Enemies
     {
-        public const int Melee = 0, Blaster = 1, Dumdum = 2, Charger = 3, Gunner = 4;
+        public const int Melee = 0, Blaster = 1, Dumdum = 2, Charger = 3, Gunner = 4, Boss = 10;
         public static GameObject Miniboss;
         public static readonly Dictionary<int, GameObject> Prefab = new Dictionary<int, GameObject>();
 
@@ -45,6 +45,44 @@ namespace PowerlessHeroes.Example
             gunner.gunner_weaponEquipped.bulletType.bulletObject = Prefabs.Bullet;
             gunner.gunner_weaponEquipped.enemyHitCount = 1;
             Prefab[Gunner] = Build(gunner);
+
+            Prefab[Boss] = Build(BossType());
+            Set(Prefabs.BossEnemySpawner.GetComponent<script_bossItem_enemySpawner>(), "enemyTypes", new[] { Prefab[Melee] });
+        }
+
+        /// <summary>The boss: three phases by health (single shots, rapid fire, sweeping fire), throwing grenades and calling in enemies.</summary>
+        static EnemyType BossType()
+        {
+            EnemyType boss = Type("General Gunk", Boss, health: 300, damage: 20, speed: 1.5f, reach: 3f);
+            boss.bossNewPhaseSound = GameAssets.Clip("new phase");
+            boss.cashChance = 100f;
+            boss.cashNumberToSpawn = 20;
+            boss.experience = 200;
+            WeaponType gun = GameAssets.Create<WeaponType>("Boss Gun");
+            gun.name = "Boss Gun"; gun.damage = 10f; gun.bulletTimeAlive = 3f; gun.bulletSpeed = 10f; gun.bulletsPerShot = 1; gun.enemyHitCount = 1;
+            gun.accuracyOffset = 25f; gun.bulletType = GameAssets.Create<BulletType>("Boss Bullet");
+            gun.bulletType.bulletObject = Prefabs.Bullet;
+            BossPhase Phase(string action, bool sweeping, Color color, GameObject sideItem)
+            {
+                var phase = GameAssets.Create<BossPhase>(action + (sweeping ? " sweeping" : ""));
+                phase.action = action; phase.weapon = gun; phase.attackDelay = 1.5f; phase.attackDistance = 6f; phase.shotCount = 5; phase.shootDelay = 0.15f;
+                phase.sweeping = sweeping; phase.sweepingRate = 3f; phase.sideItems = new[] { sideItem }; phase.sideItemDelays = new[] { 1.5f };
+                Texture T(string n) => new Texture { name = n };
+                phase.animation_down = T("boss down"); phase.animation_front = T("boss front"); phase.animation_back = T("boss back");
+                phase.animation_windUp = new[] { T("boss wind up") };
+                phase.animation_attack_front = new[] { T("boss attack front 1"), T("boss attack front 2") };
+                phase.animation_attack_side = new[] { T("boss attack side 1"), T("boss attack side 2") };
+                phase.animation_attack_back = new[] { T("boss attack back 1"), T("boss attack back 2") };
+                phase.shootSound = GameAssets.Clip("boss shot"); phase.healthbar_color = color; phase.knockbackOnStart = 10f;
+                return phase;
+            }
+            boss.bossPhases = new[]
+            {
+                Phase("BossSingleShot", false, new Color(0.9f, 0.8f, 0.2f), Prefabs.BossGrenade),
+                Phase("BossRapidFire", false, new Color(0.9f, 0.5f, 0.1f), Prefabs.BossEnemySpawner),
+                Phase("BossRapidFire", true, new Color(0.9f, 0.1f, 0.1f), Prefabs.BossGrenade),
+            };
+            return boss;
         }
 
         static EnemyType ChargerType(string name, float health)

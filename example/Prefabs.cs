@@ -10,7 +10,8 @@ namespace PowerlessHeroes.Example
         public static Transform Root;
         public static GameObject Bullet, Player, BloodSplatter, Cash, ExplosionBox, Explosion, TinyExplosion, StoreShip, CrashShip, LaunchSequence,
             EnemyExplosion, ElectricBullet, ElectricBolt, SpikeTrap, Mine, Rocket, Airstrike,
-            RamrodSpawner, TrainSpawner, Bomb, HealingPickup;
+            RamrodSpawner, TrainSpawner, Bomb, HealingPickup, BossGrenade, BossEnemySpawner, BossIntro, BossOutro;
+        public static GameObject[] TriesRemainingOverlay;
 
         public static void Load()
         {
@@ -48,6 +49,7 @@ namespace PowerlessHeroes.Example
 
             BuildWeaponObjects();
             BuildHazards();
+            BuildBossFight();
 
             var store = New<script_store>("Store Ship", Root);
             store.storeObject = New<MeshRenderer>("Store", store.transform).gameObject;
@@ -175,6 +177,46 @@ namespace PowerlessHeroes.Example
             heal.amountHealed = 25f;
             heal.gameObject.AddComponent<SphereCollider>().isTrigger = true;
             HealingPickup = heal.gameObject;
+        }
+
+        /// <summary>The boss's side items, its intro and outro cutscenes and the tries-remaining overlays.</summary>
+        static void BuildBossFight()
+        {
+            var grenade = New<script_bossItem_grenade>("Boss Grenade", Root);
+            Set(grenade, "explosionObject", Explosion);
+            Set(grenade, "groundIndicatorReference", New<SpriteRenderer>("Grenade Indicator", Root).gameObject);
+            Set(grenade, "damage", 15f);
+            grenade.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            BossGrenade = grenade.gameObject;
+
+            var spawner = New<script_bossItem_enemySpawner>("Boss Enemy Spawner", Root);
+            Set(spawner, "enemyTypes", new GameObject[0]); // filled in once the enemies exist (Enemies.Load)
+            Set(spawner, "minCount", new[] { 2 });
+            Set(spawner, "maxCount", new[] { 4 });
+            Set(spawner, "maxEnemyCount", 12);
+            BossEnemySpawner = spawner.gameObject;
+
+            GameObject Cutscene(string name, string endEvent)
+            {
+                var cutscene = New<script_bossIntro>(name, Root);
+                Set(cutscene, "cutsceneSound", GameAssets.Clip(name));
+                New<Camera>(name + " Camera", cutscene.transform, new Vector3(0, 5, -5));
+                Text(name + " Title", New<Canvas>(name + " Canvas", cutscene.transform).transform, name == "Boss Intro" ? "General Gunk" : "General Gunk Defeated");
+                AnimationEventPlayer.Add(cutscene.gameObject, endEvent, 3f);
+                return cutscene.gameObject;
+            }
+            BossIntro = Cutscene("Boss Intro", "AnimationEnd");
+            BossOutro = Cutscene("Boss Outro", "KillAnimationEnd");
+
+            TriesRemainingOverlay = new GameObject[2];
+            for (int tries = 0; tries < 2; tries++)
+            {
+                var overlay = New<script_hud_overlay>("Tries Remaining Overlay", Root);
+                Text("Tries Remaining", New<Canvas>("Overlay Canvas", overlay.transform).transform, tries == 1 ? "1 Try Remaining" : "Last Try!");
+                AnimationEventPlayer.Add(overlay.gameObject, "AnimationStartSlow", 0.1f, unscaledTime: true);
+                AnimationEventPlayer.Add(overlay.gameObject, "AnimationEnd", 2f, unscaledTime: true);
+                TriesRemainingOverlay[tries] = overlay.gameObject;
+            }
         }
 
         static GameObject BuildExplosion(string name, bool small)

@@ -22,6 +22,7 @@ namespace PowerlessHeroes.Example
             Set(globals, "launchSequence", Prefabs.LaunchSequence);
             globals.explosionObject = Prefabs.Explosion;
             globals.tinyExplosionObject = Prefabs.TinyExplosion;
+            Set(globals, "boss_uiTriesRemainingOverlay", Prefabs.TriesRemainingOverlay);
 
             for (int n = 1; n <= 4; n++)
             {
@@ -65,6 +66,10 @@ namespace PowerlessHeroes.Example
             spawnAI.bombObject = Prefabs.Bomb;
             spawnAI.bombDropsOnWave = new[] { 1, 5 };
             if (!shootingRange) BombWall(Obj("Bomb Drop Location", null, new Vector3(6, 0, 6)).transform.position + new Vector3(0, 0, 2));
+            Set(spawnAI, "bossObjectReference", Enemies.Prefab[Enemies.Boss]);
+            Set(spawnAI, "bossIntroObjectReference", Prefabs.BossIntro);
+            Set(spawnAI, "bossEndObjectReference", Prefabs.BossOutro);
+            Set(spawnAI, "bossSpawnPosition", new Vector3(0, 0.25f, 8));
             spawnAI.firstWaveWeight = 3f;
             spawnAI.waveWeightIncrease = 2f;
             spawnAI.playerWeightMultiplier = 0.5f;
