@@ -1,5 +1,5 @@
 // The host's part of what Unity does: sets everything up, loads the first scene, and runs the input
-// commands (press, down, up, axis, mouse, wait, load, show, get) that the example reads from stdin and the tests send.
+// commands (press, down, up, axis, mouse, wait, load, show, get, set) that the example reads from stdin and the tests send.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -55,6 +55,7 @@ namespace PowerlessHeroes.Example
                 case "load": SceneManager.LoadNow(rest); break;
                 case "show": Show(output); break;
                 case "get": Get(rest, output); break;
+                case "set": Set(rest); break;
                 default: output.WriteLine($"unknown command: {line}"); break;
             }
         }
@@ -83,6 +84,15 @@ namespace PowerlessHeroes.Example
                 catch (MissingFieldException) { value = c.GetType().GetProperty(field)?.GetValue(c); }
                 output.WriteLine($"{c.gameObject.name}: {Format(value)}");
             }
+        }
+
+        /// <summary>What Unity's inspector does while playing: sets a number, flag or text field of every active component of that type.</summary>
+        static void Set(string what)
+        {
+            int space = what.LastIndexOf(' '), dot = what.LastIndexOf('.', space);
+            string typeName = what.Substring(0, dot), field = what.Substring(dot + 1, space - dot - 1), text = what.Substring(space + 1);
+            foreach (Component c in Object.FindObjectsOfType<Component>().Where(c => c.GetType().Name == typeName))
+                Build.Set(c, field, Convert.ChangeType(text, Build.Get(c, field).GetType(), CultureInfo.InvariantCulture));
         }
 
         static string Format(object v) => v switch

@@ -2,6 +2,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using static PowerlessHeroes.Example.Build;
 
 namespace PowerlessHeroes.Example
@@ -48,6 +50,10 @@ namespace PowerlessHeroes.Example
             globals.soundController_explosion = explosionSounds;
 
             Obj("Player Spawn", null, PlayerSpawn);
+            var volume = New<script_pauseBlur>("Global Volume");
+            var profile = ScriptableObject.CreateInstance<VolumeProfile>();
+            profile.components.Add(ScriptableObject.CreateInstance<DepthOfField>());
+            Set(volume, "volumeProfile", profile);
             New<script_spawnAI>("Spawn AI");
             New<AudioSource>("Cash Pickup");
 

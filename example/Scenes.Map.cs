@@ -30,11 +30,6 @@ namespace PowerlessHeroes.Example
                 StoreHud(GameObject.Find("Store HUD " + n), n - 1);
             }
 
-            var volume = New<script_pauseBlur>("Global Volume");
-            var profile = ScriptableObject.CreateInstance<VolumeProfile>();
-            profile.components.Add(ScriptableObject.CreateInstance<DepthOfField>());
-            Set(volume, "volumeProfile", profile);
-
             // Walls along x (turned 0) and along z (turned 90: bullets bounce off them by that turn, script_bullet.cs:210-224).
             foreach (var (position, turn) in new[] { (new Vector3(0, 1, MapHalfSize), 0f), (new Vector3(0, 1, -MapHalfSize), 0f),
                 (new Vector3(MapHalfSize, 1, 0), 90f), (new Vector3(-MapHalfSize, 1, 0), 90f) })

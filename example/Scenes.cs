@@ -23,6 +23,7 @@ namespace PowerlessHeroes.Example
                 SceneManager.AddScene(scene, scene switch
                 {
                     "map_hub" => Hub,
+                    "menu_characterSelect" => CharacterSelect,
                     "map_mapSelect" => MapSelect,
                     "map_shootingRange" => () => Map(shootingRange: true),
                     "map_toxicOutpost" => () => Map(shootingRange: false),
