@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace PowerlessHeroes.Example
 {
@@ -14,6 +15,7 @@ namespace PowerlessHeroes.Example
         public static HeroType[] Heroes;
         public static CostumeType[] Costumes; // [0] the empty costume, then 10 per hero in hero order
         public static WeaponType[] Weapons;   // [0] empty hands
+        public static WeaponType SixShooter;  // the gunslinger's: one bullet kills
         public static MapType[] Maps;
         public static MinigameType[] Minigames;
         public static RoundGlobalType Round;
@@ -57,6 +59,8 @@ namespace PowerlessHeroes.Example
             Costumes = costumes.ToArray();
 
             Weapons = WeaponList.Create();
+            SixShooter = Object.Instantiate(Weapons[21]);
+            SixShooter.name = "Six Shooter"; SixShooter.damage = 100f; SixShooter.clipSize = 1;
 
             Maps = new[]
             {

@@ -10,7 +10,7 @@ namespace PowerlessHeroes.Example
         public static Transform Root;
         public static GameObject Bullet, Player, BloodSplatter, Cash, ExplosionBox, Explosion, TinyExplosion, StoreShip, CrashShip, LaunchSequence,
             EnemyExplosion, ElectricBullet, ElectricBolt, SpikeTrap, Mine, Rocket, Airstrike,
-            RamrodSpawner, TrainSpawner, Bomb, HealingPickup, BossGrenade, BossEnemySpawner, BossIntro, BossOutro;
+            RamrodSpawner, TrainSpawner, Bomb, HealingPickup, BossGrenade, BossEnemySpawner, BossIntro, BossOutro, ScoreManager, HotPotatoBomb;
         public static GameObject[] TriesRemainingOverlay;
 
         public static void Load()
@@ -50,6 +50,17 @@ namespace PowerlessHeroes.Example
             BuildWeaponObjects();
             BuildHazards();
             BuildBossFight();
+
+            var scoreManager = New<script_minigame_scoremanager>("Score Manager", Root);
+            scoreManager.scoreLimit = 2;
+            ScoreManager = scoreManager.gameObject;
+            var bomb = New<script_minigame_hotpotato_bomb>("Hot Potato", Root);
+            bomb.timeRemaining = 8f;
+            bomb.beepSound = bomb.gameObject.AddComponent<AudioSource>();
+            bomb.bombOffset = new Vector3(0, 1.5f, 0);
+            bomb.speedBoostWhenHoldingBomb = 3f;
+            bomb.maxDistanceToPass = 2.5f;
+            HotPotatoBomb = bomb.gameObject;
 
             var store = New<script_store>("Store Ship", Root);
             store.storeObject = New<MeshRenderer>("Store", store.transform).gameObject;

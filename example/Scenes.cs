@@ -27,6 +27,12 @@ namespace PowerlessHeroes.Example
                     "map_mapSelect" => MapSelect,
                     "map_shootingRange" => () => Map(shootingRange: true),
                     "map_toxicOutpost" => () => Map(shootingRange: false),
+                    "menu_characterSelect_minigame" => MinigameLobby,
+                    "minigame_randomGameSelect" => MinigameRandomSelect,
+                    "minigame_gunslinger" => Gunslinger,
+                    "minigame_hotPotato" => HotPotato,
+                    "minigame_magicBurgerTree" => MagicBurgerTree,
+                    "minigame_displayWinner" => DisplayWinner,
                     _ => null,
                 });
         }

@@ -91,13 +91,19 @@ namespace UnityEngine
                 if (co.waitUntil == null || co.waitUntil()) Advance(co);
             }
             foreach (var mb in all.OfType<MonoBehaviour>()) if (mb.live && mb.started && !mb.destroyed) Send(mb, "LateUpdate");
+            DestroyPending();
+            SceneManager.LoadPending();
+        }
+
+        /// <summary>The end of a frame: what was destroyed during it goes.</summary>
+        static void DestroyPending()
+        {
             while (destroyQueue.Count > 0)
             {
                 var list = destroyQueue.ToList();
                 destroyQueue.Clear();
                 foreach (Object o in list) DestroyNow(o);
             }
-            SceneManager.LoadPending();
         }
 
         /// <summary>Runs frames for that many seconds of real time (60 a second, whatever Time.timeScale is).</summary>
@@ -120,6 +126,7 @@ namespace UnityEngine
             try { builder?.Invoke(); }
             finally { wakeSuppressed--; }
             foreach (GameObject g in roots.ToList()) Wake(g);
+            DestroyPending(); // the load ends its frame: what the new scene's Awake destroyed is gone before any Start
         }
 
         // ---- object tree ----

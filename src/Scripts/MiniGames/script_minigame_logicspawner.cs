@@ -3,8 +3,14 @@ using UnityEngine.SceneManagement;
 
 public class script_minigame_logicspawner : MonoBehaviour
 {
-    //The minigame's logic (the hot potato bomb), spawned again for every round
+    //The minigame's logic (the hot potato bomb), spawned for every round
     [SerializeField] GameObject logicObject;
+    [SerializeField] float firstRoundDelay = 1f;
+
+    void Start()
+    {
+        recreateLogic(firstRoundDelay);
+    }
 
     public void recreateLogic(float delay)
     {
