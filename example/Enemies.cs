@@ -136,6 +136,7 @@ namespace PowerlessHeroes.Example
             }
 
             GameObject sprite = Obj("Enemy Sprite", enemy.transform);
+            sprite.AddComponent<script_lockRotation>().spriteRenderer = sprite;
             New<SpriteRenderer>("Sprite", sprite.transform);
             sprite.AddComponent<Animator>();
 

@@ -65,6 +65,14 @@ namespace PowerlessHeroes.Example
             var store = New<script_store>("Store Ship", Root);
             store.storeObject = New<MeshRenderer>("Store", store.transform).gameObject;
             store.indicator = New<MeshRenderer>("Store Indicator", store.transform, new Vector3(0, 3, 0)).gameObject;
+            var book = New<script_storeBook>("Store Book", store.transform);
+            book.animator = book.gameObject.AddComponent<Animator>();
+            var ammo = New<script_lastMinuteAmmo>("Ammo Store", store.transform, new Vector3(2, 0, 0));
+            ammo.storeObject = New<MeshRenderer>("Ammo Store Sign", ammo.transform).gameObject;
+            ammo.indicator = New<MeshRenderer>("Ammo Store Indicator", ammo.transform, new Vector3(0, 2, 0)).gameObject;
+            ammo.indicator.SetActive(false);
+            ammo.lit = GameAssets.Mat("ammo store lit");
+            ammo.unlit = GameAssets.Mat("ammo store unlit");
             StoreShip = store.gameObject;
 
             var crash = New<script_launchSequence_ship>("Crash Ship", Root);

@@ -19,6 +19,7 @@ namespace PowerlessHeroes.Example
             Set(notice, "titleText", Text("Notice Title", notice.transform));
             Set(notice, "descriptionText", Text("Notice Description", notice.transform));
             Set(notice, "backgroundImage", New<Image>("Notice Background", notice.transform));
+            OldWaveLoop(hud);
         }
     }
 }

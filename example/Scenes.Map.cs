@@ -40,6 +40,9 @@ namespace PowerlessHeroes.Example
                 wall.tag = "Wall";
             }
             Object.Instantiate(Prefabs.HealingPickup, new Vector3(-6, 0, 6), Quaternion.identity);
+            Props(shootingRange, hud);
+            globals.debugSpawnObject = new[] { Enemies.Melee, Enemies.Blaster, Enemies.Dumdum, Enemies.Charger }
+                .Select(b => Enemies.Prefab[b]).Append(Prefabs.HealingPickup).ToArray();
 
             var spawnAI = Object.FindObjectOfType<script_spawnAI>();
             Set(spawnAI, "cashObject", Prefabs.Cash);

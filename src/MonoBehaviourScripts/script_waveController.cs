@@ -17,12 +17,12 @@ public class script_waveController : MonoBehaviour
 
     GameObject[] enemyObject;
 
-    int[] chunkCount;
+    int[] chunkCount = new int[0];
     int[] chunkSize;
 
     float[] chunkTimerMin;
     float[] chunkTimerMax;
-    float[] chunkTimer;
+    float[] chunkTimer = new float[0];
 
     bool spawnedAll =  false;
 

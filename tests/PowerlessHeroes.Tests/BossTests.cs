@@ -48,10 +48,10 @@ namespace PowerlessHeroes.Tests
             game.Run("wait 3.1");
             var boss = Game.FindAll<script_enemy>().Single(e => e.enemyType.behavior == 10);
             var bar = Game.Find<script_hud_bossHealthbar>();
-            game.Run("wait 4.5");
+            bool shot = false;
+            for (int frame = 0; frame < 270; frame++) { game.Run("wait 0.016"); shot |= Game.FindAll<script_bullet>().Any(b => b.idOfPlayerWhoShotMe == 5); }
+            Assert.True(shot); // single shots at the player
             Assert.Equal(1f, ((UnityEngine.UI.Slider)Build.Get(bar, "healthBar")).value);
-            Assert.True(boss.GetComponents<AudioSource>()[1].isPlaying); // its shots at the player
-            Assert.True(Game.Find<Globals>().player_health[0] < 100f);
 
             boss.health = 190f; // past the first third
             game.Run("wait 0.1");

@@ -39,6 +39,12 @@ namespace PowerlessHeroes.Tests
         public readonly TelemetryServer Telemetry;
 
         public string Scene => SceneManager.GetActiveScene().name;
+        /// <summary>Frames run faster than real time here: lets the telemetry stand-in answer the game start (session_id.txt) first.</summary>
+        public void AwaitSession()
+        {
+            for (int i = 0; i < 500 && !File.Exists(Path.Combine(DataPath, "session_id.txt")); i++) { Run("wait 0.016"); System.Threading.Thread.Sleep(10); }
+        }
+
         public string ReadData(string file) => File.ReadAllText(Path.Combine(DataPath, file));
         public void WriteData(string file, string content) => File.WriteAllText(Path.Combine(DataPath, file), content);
         public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

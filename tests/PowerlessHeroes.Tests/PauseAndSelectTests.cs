@@ -42,6 +42,7 @@ namespace PowerlessHeroes.Tests
         public void ExitSavesTheMatchAndFadesToCharacterSelect()
         {
             using var game = new Game("map_shootingRange", telemetry: true);
+            game.AwaitSession();
             game.Run(Map.Landed, "press Return", "press Start 1", "wait 1", "axis Menu Vertical 1", "wait 0.1", "axis Menu Vertical 0", "press Menu A", "wait 0.1");
             string save = game.ReadData("lastGame_gameInfo");
             Assert.Contains("\"player_cash\":[99999,", save);
@@ -90,6 +91,7 @@ namespace PowerlessHeroes.Tests
             using var game = new Game("menu_characterSelect", telemetry: true);
             game.Run("wait 0.1", "press A 1", "wait 0.1", "press A 1", "wait 0.1");
             Assert.Equal("map_shootingRange", game.Scene);
+            game.AwaitSession();
             game.Run(Map.Landed, "press Return", "wait 0.05");
             var globals = Game.Find<Globals>();
             globals.playerController[0].recieveWeapon(GameAssets.Weapons.First(w => w.name == "Revolver"));

@@ -74,6 +74,7 @@ namespace PowerlessHeroes.Tests
             Assert.True(globals.playerController[0].audioSource_purchaseWeapon.isPlaying);
 
             game.Run("press B 1", "wait 0.1");
+            game.AwaitSession();
             globals.sceneManage_goToCharacterSelect(); // posts the purchases
             for (int i = 0; i < 100 && game.Telemetry.Received.Count < 2; i++) System.Threading.Thread.Sleep(20);
             Assert.Contains(game.Telemetry.Received, r => r.route == "/submit_purchases" && r.payload == "{\"weapons\":[{\"name\":\"Snub Nose\",\"wave_purchased\":1,\"cheated\":true}]}");

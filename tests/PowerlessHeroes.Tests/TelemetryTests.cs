@@ -31,6 +31,7 @@ namespace PowerlessHeroes.Tests
             using var game = new Game("map_shootingRange", players: 2, telemetry: true);
             var globals = Game.Find<Globals>();
             globals.quickMod_pistolDamage = 2f;
+            game.AwaitSession();
             game.Run(Map.Pull()); game.Run("wait 1.1");
             game.Run(Map.Landed, "press Back 1", "press Back 2", "wait 1");
             game.Run(Map.AimAt(Vector3.zero, Vector3.forward));
