@@ -42,9 +42,11 @@ namespace PowerlessHeroes.Example
             list.SetValue(entry, 0);
             Set(lights, "materialList", list);
 
-            var ground = New<script_initializeMaterial>("Ground Material");
-            Set(ground, "mat", GameAssets.Mat(shootingRange ? "range floor" : "outpost floor"));
-            Set(ground, "texture", new Texture { name = shootingRange ? "range floor" : "outpost floor" });
+            var floor = New<MeshRenderer>("Floor", null, Vector3.zero);
+            floor.material = GameAssets.Mat(shootingRange ? "range floor" : "outpost floor");
+            var ground = New<script_initializeMaterial>("Floor Material");
+            Set(ground, "mat", floor.material);
+            Set(ground, "texture", new Texture { name = floor.material.name });
 
             var shed = New<script_seeThroughTrigger>("Shed", null, new Vector3(10, 0, 10));
             var shedArea = shed.gameObject.AddComponent<BoxCollider>();
@@ -84,8 +86,9 @@ namespace PowerlessHeroes.Example
             spawner.type = GameAssets.Enemies[Enemies.Melee];
             spawner.type2 = GameAssets.Enemies[Enemies.Dumdum];
 
-            var display = New<script_storeDisplay>("Old Store Display", hud);
-            display.gameObject.SetActive(false); // shown by nothing: updateStore is called on it
+            var oldCanvas = New<Canvas>("Old Store Canvas");
+            oldCanvas.enabled = false; // nothing shows it: updateStore fills it in when called
+            var display = New<script_storeDisplay>("Old Store Display", oldCanvas.transform);
             display.catagory = New<Image>("Old Category", display.transform);
             Set(display, "catagorySprites", new[] { GameAssets.Sprite("pistols"), GameAssets.Sprite("shotguns"), GameAssets.Sprite("machine guns"), GameAssets.Sprite("hi-tech") });
             display.weaponName = Text("Old Weapon Name", display.transform);

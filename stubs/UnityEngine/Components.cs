@@ -18,6 +18,7 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public void SetColor(string name, Color value) => properties[name] = value;
         public void SetTexture(string name, Texture value) => properties[name] = value;
+        public Texture GetTexture(string name) => properties.TryGetValue(name, out object v) ? v as Texture : null;
     }
 
     public class Renderer : Component
