@@ -15,19 +15,8 @@ namespace PowerlessHeroes.Example
             var lobby = New<script_playerSelect_globals_minigame>("Globals");
             for (int i = 0; i < 3; i++) lobby.gameObject.AddComponent<AudioSource>();
             lobby.ScoreManagerPrefab = Prefabs.ScoreManager;
-            lobby.playerObject = new GameObject[5];
-            lobby.pressAObject = new GameObject[5];
-            lobby.playerReadyObject = new GameObject[5];
+            (lobby.playerObject, lobby.pressAObject, lobby.playerReadyObject) = JoinSlots<script_playerSelect_character_minigame>(canvas);
             lobby.playerReady = new bool[5];
-            for (int n = 1; n <= 4; n++)
-            {
-                var character = New<script_playerSelect_character_minigame>("Player " + n, null, new Vector3(-6 + 3 * n, 0, 0));
-                character.playerID = n;
-                character.spriteRenderer = New<SpriteRenderer>("Hero Sprite", character.transform);
-                lobby.playerObject[n] = character.gameObject;
-                lobby.pressAObject[n] = Text("Press A " + n, canvas, "Press A to join").gameObject;
-                lobby.playerReadyObject[n] = Text("Ready " + n, canvas, "Ready!").gameObject;
-            }
             lobby.globalInfo = GameAssets.Round;
             lobby.lib_heroes = GameAssets.Heroes;
         }
