@@ -27,7 +27,6 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public class YieldInstruction { }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine: objects, game objects, components and transforms, headless.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -141,7 +140,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled => isEnabled && owner != null && owner.activeInHierarchy;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -151,9 +150,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -185,7 +181,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
-        public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
     }
 
     public class RectTransform : Transform

@@ -251,9 +251,11 @@ namespace PowerlessHeroes.Tests
             arena.Game.Run("wait 0.6");
             Assert.Empty(Game.FindAll<script_ramrodWarning>()); // their close animation ended
 
-            var ramrod = ramrods[0];
-            ramrod.hitByBullet(40f);
-            arena.Game.Run("wait 0.05");
+            var player = arena.Globals.player[0].transform.position;
+            var ramrod = ramrods.OrderBy(r => Vector3.Distance(r.transform.position, player)).Last();
+            arena.Globals.quickMod_pistolDamage = 10f; // one shot breaks it
+            arena.Game.Run(Map.AimAt(player, ramrod.transform.position));
+            arena.Game.Run("wait 0.5", "axis Right Trigger 1 1", "wait 0.02", "axis Right Trigger 1 0", "wait 0.5");
             Assert.True(ramrod == null);
 
             var landing = Object.Instantiate(Prefabs.RamrodSpawner.GetComponent<script_ramrodSpawner>().ramrodObject.GetComponent<script_ramrodWarning>().ramrodObject);
