@@ -86,9 +86,7 @@ namespace PowerlessHeroes.Example
             spawner.type = GameAssets.Enemies[Enemies.Melee];
             spawner.type2 = GameAssets.Enemies[Enemies.Dumdum];
 
-            var oldCanvas = New<Canvas>("Old Store Canvas");
-            oldCanvas.enabled = false; // nothing shows it: updateStore fills it in when called
-            var display = New<script_storeDisplay>("Old Store Display", oldCanvas.transform);
+            var display = New<script_storeDisplay>("Old Store Display", hud);
             display.catagory = New<Image>("Old Category", display.transform);
             Set(display, "catagorySprites", new[] { GameAssets.Sprite("pistols"), GameAssets.Sprite("shotguns"), GameAssets.Sprite("machine guns"), GameAssets.Sprite("hi-tech") });
             display.weaponName = Text("Old Weapon Name", display.transform);
@@ -102,6 +100,7 @@ namespace PowerlessHeroes.Example
             display.purchaseBarFill = New<Image>("Old Purchase Bar Fill", display.transform);
             display.playerHeadshot = New<Image>("Old Headshot", display.transform);
             display.playerCash = Text("Old Cash", display.transform);
+            foreach (var text in display.GetComponentsInChildren<TMPro.TMP_Text>()) text.enabled = false; // nothing shows it: updateStore fills it in when called
         }
     }
 }
