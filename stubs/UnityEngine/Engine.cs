@@ -200,7 +200,6 @@ namespace UnityEngine
             }
             return methods[(type, name)] = m;
         }
-        internal static bool HasMethod(Object target, string name) => FindMethod(target.GetType(), name) != null;
 
         internal static void Send(Object target, string name, object arg = null)
         {
