@@ -18,13 +18,12 @@ namespace UnityEngine
         {
             Transform t = transform;
             Vector3 c = t.TransformPoint(center);
-            Vector3 e = Vector3.Scale(LocalExtents, ScaleOf(t));
+            Vector3 e = Vector3.Scale(LocalExtents, Abs(t.lossyScale));
             Quaternion r = t.rotation;
             Vector3 ax = Abs(r * new Vector3(e.x, 0, 0)), ay = Abs(r * new Vector3(0, e.y, 0)), az = Abs(r * new Vector3(0, 0, e.z));
             Vector3 ext = ax + ay + az;
             return (c - ext, c + ext);
         }
-        static Vector3 ScaleOf(Transform t) { Vector3 s = t.localScale; for (Transform p = t.parent; p != null; p = p.parent) s = Vector3.Scale(s, p.localScale); return Abs(s); }
         static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
         internal bool Live => !destroyed && enabled && gameObject.activeInHierarchy;
     }
