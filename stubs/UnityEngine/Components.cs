@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; foreach (var p in source.properties) properties[p.Key] = p.Value; }
+        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; foreach (var p in source.properties) properties[p.Key] = p.Value; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public void SetColor(string name, Color value) => properties[name] = value;
@@ -23,8 +23,15 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        Material own;
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
+        public Material sharedMaterial { get; set; }
+        /// <summary>As Unity's: the first read gives this renderer its own copy of the shared material.</summary>
+        public Material material
+        {
+            get => own == sharedMaterial ? own : own = sharedMaterial = new Material(sharedMaterial);
+            set => sharedMaterial = value;
+        }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer

@@ -58,7 +58,7 @@ namespace PowerlessHeroes.Tests
             Assert.True((bool)Build.Get(blaster, "blasterTriggered"));
             var sprite = blaster.spriteRenderer.GetComponentInChildren<SpriteRenderer>();
             bool flashed = false;
-            for (int i = 0; i < 30 && blaster != null; i++) { arena.Game.Run("wait 0.016"); flashed |= blaster != null && sprite.material == GameAssets.Enemies[Enemies.Blaster].hitSpriteMat; }
+            for (int i = 0; i < 30 && blaster != null; i++) { arena.Game.Run("wait 0.016"); flashed |= blaster != null && sprite.sharedMaterial == GameAssets.Enemies[Enemies.Blaster].hitSpriteMat; }
             Assert.True(flashed);
             arena.Game.Run("wait 0.1");
             Assert.True(blaster == null);

@@ -107,12 +107,17 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
-        public void YSwitchesSlotDashPushesDpadDownDancesMarkerAndLaserShow()
+        public void YSwitchesSlotDashPushesDpadDownDancesMarkerAndLaserShowInItsHerosColour()
         {
-            using var game = new Game("map_shootingRange");
+            using var game = new Game("map_shootingRange", players: 2);
             game.Run(Map.Landed);
             var globals = Game.Find<Globals>();
-            var player = Game.Find<script_playerController>();
+            var player = globals.player[0].GetComponent<script_playerController>();
+            for (int i = 0; i < 2; i++)
+            {
+                var laser = ((GameObject)Build.Get(globals.player[i].GetComponent<script_playerController>(), "laserSightObject")).GetComponent<Renderer>().material;
+                Assert.Equal(GameAssets.Heroes[i].color * 80, ((System.Collections.Generic.Dictionary<string, object>)Build.Get(laser, "properties"))["_EmissionColor"]);
+            }
 
             game.Run("press Y 1", "wait 0.1");
             Assert.Equal(1, globals.player_weaponInventorySelected[0]);
@@ -124,7 +129,7 @@ namespace PowerlessHeroes.Tests
             Assert.True(player.transform.position.x > 1.5f); // 0.5 u walked, the rest is the dash
 
             game.Run("axis Dpad Vertical 1 -1", "wait 0.3", "axis Dpad Vertical 1 0");
-            Assert.Contains(player.playerSprite.GetComponent<SpriteRenderer>().material, GameAssets.Heroes[0].danceFrames);
+            Assert.Contains(player.playerSprite.GetComponent<SpriteRenderer>().sharedMaterial, GameAssets.Heroes[0].danceFrames);
 
             game.Run("down Right Stick 1", "axis Left Trigger 1 1", "wait 0.1");
             Assert.True(player.playerMarkerObject.activeSelf);
