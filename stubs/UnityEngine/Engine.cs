@@ -63,14 +63,14 @@ namespace UnityEngine
         }
 
         // ---- host side ----
-        /// <summary>Runs one frame: triggers, Start, Update, Invoke, coroutines, LateUpdate, destruction, scene load.</summary>
+        /// <summary>Runs one frame: Start, triggers, Update, Invoke, coroutines, LateUpdate, destruction, scene load.</summary>
         public static void Step()
         {
             Time.BeginFrame();
-            Physics.SendTriggers();
             List<Component> all = AllActiveObjects().SelectMany(g => g.components).ToList();
             foreach (var mb in all.OfType<MonoBehaviour>())
                 if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
+            Physics.SendTriggers();
             foreach (Component c in all)
             {
                 if (c.destroyed) continue;

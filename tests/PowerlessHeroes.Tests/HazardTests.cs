@@ -122,10 +122,13 @@ namespace PowerlessHeroes.Tests
             var hit = arena.Spawn(Enemies.Dumdum, new Vector3(0, 0.25f, 4));
             var beside = arena.Spawn(Enemies.Dumdum, new Vector3(1.2f, 0.25f, 4.5f));
             arena.ShootUp();
-            arena.Game.Run("wait 0.4");
+            while (Game.Find<script_explosionDamageEnemy>() == null) arena.Game.Run("wait 0.016");
+            var late = Object.Instantiate(Enemies.Prefab[Enemies.Dumdum], Game.Find<script_explosionDamageEnemy>().transform.position, Quaternion.identity).GetComponent<script_enemy>();
+            arena.Game.Run("wait 0.1");
             Assert.NotNull(GameObject.Find("Explosion(Clone)"));
             Assert.True(hit == null || hit.health <= 0);
             Assert.Equal(0f, beside.health); // 30 of the blast
+            Assert.True(late == null || late.health <= 0); // spawned inside the blast: started before its trigger message
         }
 
         [Theory]
