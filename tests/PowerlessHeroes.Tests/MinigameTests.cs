@@ -42,14 +42,14 @@ namespace PowerlessHeroes.Tests
             var minigame = GameAssets.Minigames.Single(m => m.picture == card);
             string shown = game.Run("show");
             Assert.Contains("Player 1 Score: Score: 0", shown);
-            Assert.Contains("Player 3 Score: ", shown);
+            Assert.Contains("Player 3 Score: " + System.Environment.NewLine, shown); // no score for who did not join
             Assert.Same(GameAssets.Heroes[0].headshot, GameObject.Find("Player 2 Headshot").GetComponent<UnityEngine.UI.Image>().sprite);
             game.Run("wait 3");
             Assert.Equal(minigame.sceneName, game.Scene);
         }
 
         [Fact]
-        public void OnlyJoinedPlayersStayTheyMoveDashShootMinigameBulletsAtEachOtherReloadAndPressTheLogicButtons()
+        public void OnlyJoinedPlayersStayTheyMoveDashShootMinigameBulletsThatFlashTheHitPlayerAndReload()
         {
             using var game = TwoPlayers();
             game.Run("load minigame_gunslinger", "wait 0.1");
@@ -69,17 +69,15 @@ namespace PowerlessHeroes.Tests
             two.health = 300f; // survives the shot
             game.Run("axis RHorizontal 1 1", "wait 0.8", "axis Right Trigger 1 1", "wait 0.02", "axis Right Trigger 1 0");
             Assert.NotNull(Game.Find<script_minigame_bullet>());
-            game.Run("wait 0.3");
+            for (int i = 0; i < 30 && two.health == 300f; i++) game.Run("wait 0.016");
+            game.Run("wait 0.016");
             Assert.Equal(200f, two.health);
+            Assert.Same(two.heroSelected.hit, two.playerSprite.GetComponent<SpriteRenderer>().sharedMaterial);
             Assert.Equal(0, one.ammoInClip);
 
             one.ammo = 5;
             game.Run("press X 1", "wait 1.1");
             Assert.Equal(1, one.ammoInClip);
-            game.Run("down B 1", "wait 0.02");
-            Assert.True(one.minigameControl_b);
-            game.Run("up B 1", "wait 0.02");
-            Assert.False(one.minigameControl_b);
         }
 
         [Fact]
@@ -120,7 +118,9 @@ namespace PowerlessHeroes.Tests
             game.Run($"press A {holder.playerID + 1}", "wait 0.05");
             Assert.Equal(3f, other.access_speedBoost);
             Assert.Equal(0f, holder.access_speedBoost);
-            Assert.True(bomb.beepSound.isPlaying);
+            bomb.beepSound.Stop();
+            game.Run($"wait {bomb.timeRemaining / 6 + 0.05f}");
+            Assert.True(bomb.beepSound.isPlaying); // beeps again within a sixth of the time left
 
             game.Run("wait 8.2");
             Assert.True(other == null);

@@ -37,6 +37,7 @@ public class script_minigame_bullet : MonoBehaviour
                     playerHit.health -= damage;
                     playerHit.knockback += knockbackAmount;
                     playerHit.knockbackDirection = knockbackDirection;
+                    playerHit.hitTime = 0.1f;
                     Destroy(gameObject);
                 }
             }
