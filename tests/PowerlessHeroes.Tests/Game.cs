@@ -18,7 +18,8 @@ namespace PowerlessHeroes.Tests
         /// <summary>Starts at that scene with that many controller players; setUp may change the data files first.</summary>
         public Game(string scene, Action<Game> setUp = null, int players = 1, int seed = 1, bool telemetry = false)
         {
-            if (telemetry) Scenes.TelemetryAddress = (Telemetry = new TelemetryServer()).Address;
+            // without the stand-in, posts go to a loopback port where nothing listens (the discard port)
+            Scenes.TelemetryAddress = telemetry ? (Telemetry = new TelemetryServer()).Address : "http://127.0.0.1:9";
             Directory.CreateDirectory(DataPath);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
                 File.Copy(file, Path.Combine(DataPath, Path.GetFileName(file)));
@@ -39,10 +40,10 @@ namespace PowerlessHeroes.Tests
         public readonly TelemetryServer Telemetry;
 
         public string Scene => SceneManager.GetActiveScene().name;
-        /// <summary>Frames run faster than real time here: lets the telemetry stand-in answer the game start (session_id.txt) first.</summary>
+        /// <summary>Frames run faster than real time here: lets the telemetry stand-in answer the game start (session_id.txt, shipped as id 0) first.</summary>
         public void AwaitSession()
         {
-            for (int i = 0; i < 500 && !File.Exists(Path.Combine(DataPath, "session_id.txt")); i++) { Run("wait 0.016"); System.Threading.Thread.Sleep(10); }
+            for (int i = 0; i < 500 && ReadData("session_id.txt") == "{\"id\":0}"; i++) { Run("wait 0.016"); System.Threading.Thread.Sleep(10); }
         }
 
         public string ReadData(string file) => File.ReadAllText(Path.Combine(DataPath, file));

@@ -141,11 +141,12 @@ namespace PowerlessHeroes.Tests
         [Fact]
         public void AKeyboardPlayerWalksWithWasdAimsWithTheMouseAndShootsWithItsButton()
         {
-            using var game = new Game("map_mapSelect");
-            GameAssets.Round.playerControllerID[0] = 0;
-            GameAssets.Round.playerUsingController[0] = false;
-            game.Run("load map_shootingRange", Map.Landed, "down D", "wait 1", "up D");
+            using var game = new Game("map_shootingRange");
+            game.Run(Map.Landed, Map.SkipIntermission, "wait 0.1");
             var player = Game.Find<script_playerController>();
+            player.controllerID = 0; // in a wave: at an intermission a keyboard player goes to character select
+            player.usingController = false;
+            game.Run("down D", "wait 1", "up D");
             Assert.InRange(player.transform.position.x, 4.9f, 5.1f);
 
             // The camera looks down at the player: the bottom of the screen is towards -z.

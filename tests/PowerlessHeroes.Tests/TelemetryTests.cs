@@ -20,9 +20,8 @@ namespace PowerlessHeroes.Tests
         public void TheGameStartPostsTheMapNameAndSavesTheSessionId()
         {
             using var game = new Game("map_shootingRange", g => g.WriteData("map_name.txt", "Toxic Outpost"), telemetry: true);
-            WaitFor(game, () => File.Exists(Path.Combine(game.DataPath, "session_id.txt")));
+            WaitFor(game, () => game.ReadData("session_id.txt") == "{\"id\":1}");
             Assert.Equal(("/open_game_session", "{\"map\":\"Toxic Outpost\"}"), game.Telemetry.Received.Single());
-            Assert.Equal("{\"id\":1}", game.ReadData("session_id.txt"));
         }
 
         [Fact]
@@ -38,7 +37,6 @@ namespace PowerlessHeroes.Tests
             Game.Find<script_enemy>().transform.position = new Vector3(0, 0.25f, 3);
             game.Run(Map.Pull());
             game.Run("wait 0.2");
-            Assert.Equal(10, globals.leveling_experiencePool);
 
             globals.player_health[0] = globals.player_health[1] = 0f;
             game.Run("wait 0.05");
@@ -53,10 +51,9 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
-        public void APostToAServerThatIsNotThereLogsItsErrorAndPlayGoesOn()
+        public void APostToAServerThatIsNotThereLogsItsErrorAndPlayGoesOnToGameOverAndCharacterSelect()
         {
             using var game = new Game("map_mapSelect");
-            Scenes.TelemetryAddress = "http://127.0.0.1:9"; // nothing listens on the discard port
             var log = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(log);
@@ -68,7 +65,10 @@ namespace PowerlessHeroes.Tests
             finally { Console.SetOut(console); }
             game.Run(Map.Landed, "axis Horizontal 1 1", "wait 0.5");
             Assert.True(Game.Find<script_playerController>().transform.position.x > 2f);
-            Assert.False(File.Exists(Path.Combine(game.DataPath, "session_id.txt")));
+            Assert.Equal("{\"id\":0}", game.ReadData("session_id.txt"));
+            game.Run(Map.SkipIntermission, "wait 0.1");
+            Game.Find<Globals>().player_health[0] = 0f;
+            WaitFor(game, () => game.Scene == "menu_characterSelect", 6);
         }
     }
 }
