@@ -147,7 +147,7 @@ namespace PowerlessHeroes.Example
             script.bloodSplatter = Prefabs.BloodSplatter;
             Set(script, "cashObject", Prefabs.Cash);
 
-            // The charger's stars, spinning over its head while it is stunned.
+            // The charger's stars, spinning over its head while it is stunned (saved inactive: chargerStun shows them).
             var stunned = New<script_stunnedObject>("Stunned", enemy.transform);
             stunned.parent = enemy;
             stunned.parentYOffset = 1.2f;
@@ -156,6 +156,7 @@ namespace PowerlessHeroes.Example
             stunned.stars = new[] { New<SpriteRenderer>("Star 1", stunned.transform).gameObject, New<SpriteRenderer>("Star 2", stunned.transform).gameObject };
             stunned.starSpeed = new[] { 90f, -120f };
             script.stunnedObject = stunned.gameObject;
+            stunned.gameObject.SetActive(false);
             return enemy;
         }
     }
