@@ -81,7 +81,6 @@ namespace PowerlessHeroes.Example
             foreach (var m in Maps) Resources.Register("Maps", m);
 
             Round = Create<RoundGlobalType>("Per Round Global Info");
-            Round.playerCount = 1;
             Round.playerControllerID = new[] { 1, 2, 3, 4 };
             Round.playerUsingController = new[] { true, true, true, true };
             Round.playerHero = new[] { Heroes[0], Heroes[1], Heroes[2], Heroes[3] };

@@ -1,4 +1,4 @@
-// What every scene with Globals holds (the hub and the maps): see ../shared/SCENES.md.
+// What every scene with Globals holds (the hub and the maps): "Globals", its HUD, camera, music and the objects its scripts find by name.
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

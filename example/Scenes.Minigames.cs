@@ -16,7 +16,7 @@ namespace PowerlessHeroes.Example
             for (int i = 0; i < 3; i++) lobby.gameObject.AddComponent<AudioSource>();
             lobby.ScoreManagerPrefab = Prefabs.ScoreManager;
             (lobby.playerObject, lobby.pressAObject, lobby.playerReadyObject) = JoinSlots<script_playerSelect_character_minigame>(canvas);
-            lobby.playerReady = new bool[5];
+            lobby.playerReady = new bool[5]; // indexed by controller 1..4: the lobby's Start reads index 4
             lobby.globalInfo = GameAssets.Round;
             lobby.lib_heroes = GameAssets.Heroes;
         }
@@ -70,7 +70,6 @@ namespace PowerlessHeroes.Example
                 body.radius = 0.4f;
                 body.height = 1f;
                 player.bloodSplatter = Prefabs.BloodSplatter;
-                player.objectsToDestroyWith = new GameObject[0];
                 player.dash_knockback = 15f;
                 player.dash_timeBetweenDash = 1f;
                 foreach (string on in new[] { "switch_canDie", "switch_canAim", "switch_canDash", "switch_canHighlight" }) Set(player, on, true);

@@ -15,9 +15,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == (object)this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -35,12 +33,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> waitUntil;
-        internal bool done;
-    }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public class AsyncOperation : YieldInstruction
     {
@@ -232,13 +224,10 @@ namespace UnityEngine
                 switch (top.Current)
                 {
                     case IEnumerator nested: co.stack.Push(nested); continue;
-                    case WaitForSeconds w: { float until = Time.time + w.seconds; co.waitUntil = () => Time.time >= until; return; }
                     case AsyncOperation op: co.waitUntil = () => op.isDone; return;
-                    case Coroutine other: co.waitUntil = () => other.done; return;
                     default: { int frame = Time.frameCount; co.waitUntil = () => Time.frameCount > frame; return; }
                 }
             }
-            co.done = true;
             coroutines.Remove(co);
         }
     }

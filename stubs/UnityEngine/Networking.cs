@@ -14,13 +14,12 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal Task task;
-        public UnityWebRequest webRequest { get; internal set; }
         public override bool isDone => task.IsCompleted;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         readonly string url, method;
@@ -36,7 +35,7 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
-        public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { webRequest = this, task = Send() };
+        public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { task = Send() };
 
         async Task Send()
         {
@@ -57,7 +56,5 @@ namespace UnityEngine.Networking
                 error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
         }
-
-        public void Dispose() { }
     }
 }

@@ -53,8 +53,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -75,7 +73,7 @@ namespace UnityEngine
                 if (Slab(ray, min, max, out float d) && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
                 }
             }
             return hitInfo.collider != null;

@@ -42,7 +42,7 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Rendering.Universal
 {
-    public enum DepthOfFieldMode { Off, Gaussian, Bokeh }
+    public enum DepthOfFieldMode { Off }
     public sealed class DepthOfFieldModeParameter : VolumeParameter<DepthOfFieldMode>
     {
         public DepthOfFieldModeParameter(DepthOfFieldMode value) : base(value) { }

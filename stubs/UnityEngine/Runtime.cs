@@ -19,10 +19,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Backslash, Delete,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl
+        Tab, Return, Escape, Space, Backslash,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha9,
+        A, D, E, R, S, T, W,
+        DownArrow, LeftShift
     }
 
     public static class Input
@@ -80,7 +80,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -113,7 +112,7 @@ namespace UnityEngine.SceneManagement
             pending = null;
             Engine.DestroyScene();
             Physics.Reset();
-            active = new Scene { name = sceneName, buildIndex = buildList.IndexOf(sceneName) };
+            active = new Scene { name = sceneName };
             Time.levelLoadTime = Time.time;
             builders.TryGetValue(sceneName, out Action builder);
             Engine.Build(builder);
