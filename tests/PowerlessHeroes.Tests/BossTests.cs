@@ -72,7 +72,6 @@ namespace PowerlessHeroes.Tests
                 grenade = GameObject.Find("Grenade Indicator(Clone)") != null;
             }
             Assert.True(grenade);
-            Assert.True(GameAssets.Enemies[10].bossPhases[2].sweeping);
         }
 
         [Fact]

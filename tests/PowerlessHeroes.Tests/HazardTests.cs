@@ -168,7 +168,9 @@ namespace PowerlessHeroes.Tests
             Assert.All(enemies, e => Assert.Equal(26f, e.health));
             var bolts = Game.FindAll<script_electricBoltConnector>();
             Assert.Equal(2, bolts.Length);
-            arena.Game.Run("wait 0.4");
+            arena.Game.Run("wait 0.05");
+            Assert.All(bolts, b => Assert.InRange(b.GetComponentInChildren<Renderer>().material.color.a, 0.01f, 0.99f));
+            arena.Game.Run("wait 0.35");
             Assert.All(bolts, b => Assert.True(b == null));
         }
 

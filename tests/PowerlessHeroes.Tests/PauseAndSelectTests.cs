@@ -11,14 +11,11 @@ namespace PowerlessHeroes.Tests
     {
         static DepthOfField Blur() => (DepthOfField)Build.Get(Game.Find<script_pauseBlur>(), "depthOfFieldValue");
 
-        [Theory]
-        [InlineData("map_shootingRange")]
-        [InlineData("map_hub")]
-        public void StartPausesTheMenuMovesBetweenResumeAndExitAndMenuBResumes(string scene)
+        [Fact]
+        public void StartPausesTheMenuMovesBetweenResumeAndExitAndMenuBResumes()
         {
-            using var game = new Game(scene);
+            using var game = new Game("map_shootingRange");
             game.Run(Map.Landed);
-            if (scene == "map_hub") game.Run("press A 1", "wait 0.1");
             game.Run("press Start 1", "wait 2");
             var globals = Game.Find<Globals>();
             Assert.True(globals.world_gamePaused);

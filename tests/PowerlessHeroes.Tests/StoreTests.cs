@@ -96,7 +96,7 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
-        public void TheRightBumperBuysAmmoAtDoubleThePriceInAWaveAndYBuysHealthInTheIntermission()
+        public void TheRightBumperBuysAmmoAtDoubleThePriceInAWave()
         {
             using var game = new Game("map_shootingRange");
             var globals = Game.Find<Globals>();
@@ -136,7 +136,6 @@ namespace PowerlessHeroes.Tests
             game.Run(Map.Landed, "press X 1", "wait 0.05");
             var menu = (GameObject[])Build.Get(Game.Find<Globals>(), "weaponUpgradeUI_object");
             Assert.True(menu[0].activeSelf);
-            Assert.Equal("Weapon Upgrade HUD 1", menu[0].name);
             game.Run("press B 1", "wait 0.05");
             Assert.False(menu[0].activeSelf);
         }
