@@ -108,6 +108,7 @@ namespace UnityEngine
             Physics.Reset();
             Input.ResetAll();
             Time.timeScale = 1f;
+            Time.time = 0f;
         }
 
         /// <summary>Builds a scene with waking held back, then wakes what it built (as Unity's loader does).</summary>

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static float time { get; private set; }
+        public static float time { get; internal set; }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;

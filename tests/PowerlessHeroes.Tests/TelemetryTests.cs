@@ -12,7 +12,7 @@ namespace PowerlessHeroes.Tests
         /// <summary>Runs frames until the condition holds (posts are answered on another thread), at most seconds long.</summary>
         static void WaitFor(Game game, Func<bool> condition, float seconds = 3)
         {
-            for (int frame = 0; frame < seconds * 60 && !condition(); frame++) { game.Run("wait 0.016"); System.Threading.Thread.Sleep(1); }
+            for (int frame = 0; frame < seconds * 60 && !condition(); frame++) { game.Run("wait 0.016"); System.Threading.Thread.Sleep(10); }
             Assert.True(condition());
         }
 
