@@ -89,10 +89,10 @@ namespace PowerlessHeroes.Example
         /// <summary>What Unity's inspector does while playing: sets a number, flag or text field of every active component of that type.</summary>
         static void Set(string what)
         {
-            int space = what.LastIndexOf(' '), dot = what.LastIndexOf('.', space);
+            int space = what.IndexOf(' '), dot = what.LastIndexOf('.', space);
             string typeName = what.Substring(0, dot), field = what.Substring(dot + 1, space - dot - 1), text = what.Substring(space + 1);
             foreach (Component c in Object.FindObjectsOfType<Component>().Where(c => c.GetType().Name == typeName))
-                Build.Set(c, field, Convert.ChangeType(text, Build.Get(c, field).GetType(), CultureInfo.InvariantCulture));
+                Build.Set(c, field, Convert.ChangeType(text, Build.Get(c, field)?.GetType() ?? typeof(string), CultureInfo.InvariantCulture));
         }
 
         static string Format(object v) => v switch

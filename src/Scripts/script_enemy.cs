@@ -295,6 +295,7 @@ public class script_enemy : MonoBehaviour
         }
 
         deathCheck();
+        if (health <= 0) { return; }
 
         // Enemy Types:
         // 0 - Melee
@@ -432,6 +433,7 @@ public class script_enemy : MonoBehaviour
         if(healthTimeDivided4Phases > boss_maxHealth) { healthTimeDivided4Phases = Mathf.FloorToInt (boss_maxHealth); }
 
         boss_currentPhase = Mathf.FloorToInt(healthTimeDivided4Phases / healthDivided4Phases);
+        if(boss_currentPhase >= boss_phaseCount) { boss_currentPhase = boss_phaseCount - 1; }
 
         if(oldPhase != boss_currentPhase && health > 0)
         {
@@ -696,7 +698,7 @@ public class script_enemy : MonoBehaviour
             Quaternion shootDirection = Quaternion.LookRotation(target.transform.position - transform.position, Vector3.up) * Quaternion.Euler(new Vector3(0, randomizedOffset, 0));
             GameObject newBullet = Instantiate(bulletObj, transform.position, shootDirection);
 
-            if (useBespokeItem) { return; }
+            if (useBespokeItem) { continue; }
 
             script_bullet scriptBullet = newBullet.GetComponent<script_bullet>();
             scriptBullet.damage = enemyWeapon.damage;

@@ -168,7 +168,7 @@ public class script_spawnAI : MonoBehaviour {
         musicControl = GameObject.FindGameObjectWithTag("Music Controller").GetComponent<script_musicControl>();
         intermissionTime = firstIntermissionTime;
 
-        enemyTypesPrivate = enemyTypes;
+        enemyTypesPrivate = (GameObject[])enemyTypes.Clone();
     }
 
     private void Start() {
@@ -443,6 +443,7 @@ public class script_spawnAI : MonoBehaviour {
 
     private void minibossSetWaveInfo() {
         minibossSpawned = false;
+        minibossThisWave = false;
         minibossTimeBeforeSpawn = UnityEngine.Random.Range(1f, 15f);
 
         if (currentWave >= minibossFirstWave) {
@@ -586,10 +587,11 @@ public class script_spawnAI : MonoBehaviour {
 
             //Slot 0 does the generic should-be-easiest-to-kill of the enemies
             float genericEnemySpawnMultiplier = genericEnemySpawnIncrease * this.currentWave;
+            float slotWeight = totalWeight;
 
             if (slot == 0) {
                 slot_enemyObject[slot] = enemyTypesPrivate[0]; //generic Slot0
-                totalWeight *= (1 + genericEnemySpawnMultiplier); //bonus enemies the waves after introduing new types to emphasise them.
+                slotWeight *= (1 + genericEnemySpawnMultiplier); //bonus enemies the waves after introduing new types to emphasise them.
             }
 
             //slot 1 focuses on the new enemy type (if there is one)
@@ -599,7 +601,7 @@ public class script_spawnAI : MonoBehaviour {
 
             //Calculate the number of enemies in this slot
             float enemyWeight = slot_enemyObject[slot].GetComponentInChildren<script_enemy>().enemyType.spawnWeight;
-            int totalEnemiesInSlot = Mathf.CeilToInt((float)(totalWeight / enemyWeight));
+            int totalEnemiesInSlot = Mathf.CeilToInt((float)(slotWeight / enemyWeight));
 
             //Calculate the number of chunks to break this slot up into
             int numberOfChunksInSlot = UnityEngine.Random.Range(this.minChunkCountPerWave, this.maxChunkCountPerWave + 1);
@@ -634,7 +636,7 @@ public class script_spawnAI : MonoBehaviour {
             if (replacementFirstWave[i] == this.currentWave) {
                 int index = replacementReplacesSlot[i];
                 enemyTypesPrivate[index] = replacementEnemyTypes[i];
-                UnityEngine.Debug.Log("Replaced " + enemyTypes[index].name + " with " + enemyTypesPrivate[i].name);
+                UnityEngine.Debug.Log("Replaced " + enemyTypes[index].name + " with " + enemyTypesPrivate[index].name);
             }
         }
     }

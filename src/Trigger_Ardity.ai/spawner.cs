@@ -10,7 +10,7 @@ public class script_spawner : MonoBehaviour {
 
     void SpawnEnemy() {
         Vector3 position = this.transform.position;
-        position.z = 0.25f;
+        position.y = 0.25f;
         GameObject tempObject = Instantiate(enemy, position, transform.rotation);
         tempObject.GetComponent<script_enemy>().enemyType = type;
 

@@ -16,6 +16,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
+        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -109,6 +110,7 @@ namespace UnityEngine
             Input.ResetAll();
             Time.timeScale = 1f;
             Time.time = 0f;
+            Debug.isDebugBuild = true;
         }
 
         /// <summary>Builds a scene with waking held back, then wakes what it built (as Unity's loader does).</summary>

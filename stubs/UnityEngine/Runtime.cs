@@ -60,6 +60,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
+        /// <summary>True, as in the editor and a development build; a test may set it false to play a release build.</summary>
+        public static bool isDebugBuild { get; set; } = true;
     }
 
     public static class Resources

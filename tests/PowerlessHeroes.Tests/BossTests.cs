@@ -102,8 +102,13 @@ namespace PowerlessHeroes.Tests
         public void KillingTheBossPlaysTheOutroAndItsEndClosesTheFight()
         {
             using var game = BossWave();
+            GameAssets.Enemies[10].health = 299f; // not a multiple of its three phases
             game.Run("wait 3.1");
             var boss = Game.FindAll<script_enemy>().Single(e => e.enemyType.behavior == 10);
+            for (int frame = 0; frame < 300 && !(bool)Build.Get(boss, "risenFromGround"); frame++) game.Run("wait 0.016");
+            boss.health = 2f; // 297 lost is still the last phase
+            game.Run("wait 0.1");
+            Assert.Equal(2, Build.Get(boss, "boss_currentPhase"));
             boss.health = 0f;
             game.Run("wait 0.1");
             Assert.NotNull(Game.Find<script_bossIntro>()); // the outro

@@ -74,6 +74,16 @@ namespace PowerlessHeroes.Tests
             arena.Game.Run("wait 1");
             Assert.True(dumdum == null);
             Assert.Equal(85f, arena.Globals.player_health[0]);
+
+            dumdum = arena.Spawn(Enemies.Dumdum, new Vector3(0, 0.25f, 5));
+            arena.Game.Run("wait 1");
+            int experience = arena.Globals.leveling_experiencePool;
+            dumdum.transform.position = arena.Globals.player[0].transform.position + new Vector3(0, 0, 0.8f);
+            dumdum.health = 0; // killed after its update, in reach of the player
+            arena.Game.Run("wait 0.05");
+            Assert.True(dumdum == null);
+            Assert.Equal(experience + GameAssets.Enemies[Enemies.Dumdum].experience, arena.Globals.leveling_experiencePool);
+            Assert.Equal(85f, arena.Globals.player_health[0]);
         }
 
         [Fact]
@@ -172,6 +182,14 @@ namespace PowerlessHeroes.Tests
             Assert.All(bolts, b => Assert.InRange(b.GetComponentInChildren<Renderer>().material.color.a, 0.01f, 0.99f));
             arena.Game.Run("wait 0.35");
             Assert.All(bolts, b => Assert.True(b == null));
+
+            foreach (var wall in GameObject.FindGameObjectsWithTag("Wall")) wall.SetActive(false); // nothing ahead for the ray to hit
+            int clip = arena.Globals.player_ammoInClip[0, arena.Globals.player_weaponInventorySelected[0]];
+            arena.Game.Run("wait 0.3");
+            foreach (var enemy in enemies) enemy.transform.position += new Vector3(0, 0, -10); // behind the player
+            arena.ShootUp();
+            Assert.Null(Game.Find<script_bullet>());
+            Assert.Equal(clip, arena.Globals.player_ammoInClip[0, arena.Globals.player_weaponInventorySelected[0]]);
         }
 
         [Fact]
@@ -267,6 +285,22 @@ namespace PowerlessHeroes.Tests
             landing.GetComponent<script_ramrod>().startingPosition = new Vector3(0.2f, 0, 0);
             arena.Game.Run("wait 0.6");
             Assert.True(arena.Globals.player_health[0] <= 80f);
+        }
+
+        [Fact]
+        public void ARamrodHitsThePlayerItLandsOnAfterARespawnChangedTheirOrder()
+        {
+            using var arena = new Arena("map_toxicOutpost", players: 2);
+            arena.Globals.player_health[0] = 0f;
+            arena.Game.Run("wait 0.05");
+            arena.Globals.spawnDeadPlayers(); // as an intermission does: player 1 is now found after player 2
+            arena.Game.Run("wait 0.05");
+            arena.Globals.player[1].transform.position = new Vector3(5, 0, 0);
+            var landing = Object.Instantiate(Prefabs.RamrodSpawner.GetComponent<script_ramrodSpawner>().ramrodObject.GetComponent<script_ramrodWarning>().ramrodObject);
+            landing.GetComponent<script_ramrod>().startingPosition = arena.Globals.player[0].transform.position;
+            for (int i = 0; i < 120 && !landing.GetComponent<script_ramrod>().hitGround; i++) arena.Game.Run("wait 0.016");
+            Assert.True(arena.Globals.playerController[0].hitTime > 0);
+            Assert.Equal(0f, arena.Globals.playerController[1].hitTime);
         }
 
         [Fact]

@@ -18,6 +18,19 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
+        public void TheDpadMovesOneMapAPressAndAPressedWhileFadingIsIgnored()
+        {
+            using var game = new Game("map_mapSelect");
+            game.Run("wait 0.1", "press A 1", "wait 2"); // during the fade-in
+            Assert.Equal("map_mapSelect", game.Scene);
+            Assert.Equal(0f, UnityEngine.GameObject.Find("Fade To Black").GetComponent<UnityEngine.UI.Image>().color.a);
+
+            game.Run("axis Dpad Vertical 1 1", "wait 0.016", "axis Dpad Vertical 1 0", "wait 0.1"); // released on the next frame
+            game.Run("axis Dpad Vertical 1 -1", "wait 0.2", "axis Dpad Vertical 1 0");
+            Assert.Contains("Map Name: Shooting Range", game.Run("show"));
+        }
+
+        [Fact]
         public void BGoesBackToTheHub()
         {
             using var game = new Game("map_mapSelect");

@@ -102,8 +102,19 @@ namespace PowerlessHeroes.Tests
             Assert.Equal(11, globals.player_ammoInClip[0, 0]);
             Assert.True(bullet.transform.forward.z > 0.99f);
             Assert.InRange(bullet.transform.position.z, 0.5f, 1.5f);
-            game.Run("axis Right Trigger 1 0", "wait 0.1", "press X 1", "wait 1.1");
+            float z = bullet.transform.position.z;
+            game.Run("axis Right Trigger 1 0", "wait 0.1");
+            Assert.InRange(bullet.transform.position.z - z, bullet.bulletSpeed * 0.09f, bullet.bulletSpeed * 0.11f); // one step a frame
+            game.Run("press X 1", "wait 1.1");
             Assert.Equal(12, globals.player_ammoInClip[0, 0]);
+
+            globals.playerController[0].recieveWeapon(GameAssets.Weapons.First(w => w.name == "SMG"));
+            int slot = globals.player_weaponInventorySelected[0];
+            globals.player_ammoInClip[0, slot] = 10;
+            globals.player_ammo[0, 1] = 5; // less than a clip in the pool
+            game.Run("press B 1", "axis Horizontal 1 1", "wait 1", "axis Horizontal 1 0", "press X 1", "wait 1.6"); // B closes the upgrade menu X opened at the store
+            Assert.Equal(15, globals.player_ammoInClip[0, slot]);
+            Assert.Equal(0, globals.player_ammo[0, 1]);
         }
 
         [Fact]
@@ -148,6 +159,9 @@ namespace PowerlessHeroes.Tests
             player.usingController = false;
             game.Run("down D", "wait 1", "up D");
             Assert.InRange(player.transform.position.x, 4.9f, 5.1f);
+            Debug.isDebugBuild = false; // LeftShift is also a debug key
+            game.Run("down D", "wait 0.1", "press LeftShift", "up D", "wait 0.5");
+            Assert.True(player.transform.position.x > 6.5f); // 0.5 u walked, the rest is the dash
 
             // The camera looks down at the player: the bottom of the screen is towards -z.
             game.Run("mouse 960 0", "wait 0.5");
@@ -308,6 +322,7 @@ namespace PowerlessHeroes.Tests
             game.Run(Map.Landed, "press Back 1", "press Back 2", "wait 1");
 
             var second = globals.player[1];
+            GameAssets.Round.playerUsingController[1] = false; // a keyboard player
             second.transform.position = new Vector3(5, 0, 0);
             Game.FindAll<script_enemy>()[0].transform.position = new Vector3(5, 0.25f, 0.8f);
             game.Run("wait 1.5");
@@ -317,6 +332,7 @@ namespace PowerlessHeroes.Tests
             Assert.True(globals.playerAlive[1]);
             Assert.Equal(100f, globals.player_health[1]);
             Assert.NotNull(globals.player[1]);
+            Assert.False(globals.playerController[1].usingController);
             Assert.Equal(140 / 7, WaveReward(game));
             Assert.DoesNotContain("Flawless Victory", game.Run("show"));
         }

@@ -7,11 +7,12 @@ namespace PowerlessHeroes.Tests
 {
     public class MinigameTests
     {
-        /// <summary>Controllers 1 and 2 join the lobby and ready up; the random select loads.</summary>
-        static Game TwoPlayers()
+        /// <summary>Controllers 1 to n join the lobby and ready up; the random select loads.</summary>
+        static Game Joined(int players = 2)
         {
             var game = new Game("menu_characterSelect_minigame");
-            game.Run("wait 0.1", "press A 1", "press A 2", "wait 0.1", "press A 1", "press A 2", "wait 0.1");
+            var presses = Enumerable.Range(1, players).Select(n => $"press A {n}").ToArray();
+            game.Run("wait 0.1"); game.Run(presses); game.Run("wait 0.1"); game.Run(presses); game.Run("wait 0.1");
             return game;
         }
 
@@ -37,7 +38,7 @@ namespace PowerlessHeroes.Tests
         [Fact]
         public void TheRandomSelectShowsAMinigameTheHeadshotsAndScoresThenLoadsIt()
         {
-            using var game = TwoPlayers();
+            using var game = Joined();
             var card = Game.Find<script_minigame_randomSelect>().gameImage.sprite;
             var minigame = GameAssets.Minigames.Single(m => m.picture == card);
             string shown = game.Run("show");
@@ -51,7 +52,7 @@ namespace PowerlessHeroes.Tests
         [Fact]
         public void OnlyJoinedPlayersStayTheyMoveDashShootMinigameBulletsThatFlashTheHitPlayerAndReload()
         {
-            using var game = TwoPlayers();
+            using var game = Joined();
             game.Run("load minigame_gunslinger", "wait 0.1");
             Assert.Equal(2, Game.FindAll<script_playerController_minigame>().Length);
             var one = Player(0);
@@ -78,12 +79,22 @@ namespace PowerlessHeroes.Tests
             one.ammo = 5;
             game.Run("press X 1", "wait 1.1");
             Assert.Equal(1, one.ammoInClip);
+
+            one.usingController = false; // on the keyboard: the axis lock and knockback hold too
+            Build.Set(one, "switch_lockX", true);
+            start = one.transform.position;
+            game.Run("down D", "wait 0.3", "up D");
+            Assert.Equal(start.x, one.transform.position.x);
+            one.knockbackDirection = Vector3.forward;
+            one.knockback = 10f;
+            game.Run("wait 0.1");
+            Assert.True(one.transform.position.z > start.z + 0.3f);
         }
 
         [Fact]
         public void InGunslingerEveryoneGetsABulletAnotherWhenAllAreSpentAndTheLastStandingScores()
         {
-            using var game = TwoPlayers();
+            using var game = Joined();
             game.Run("load minigame_gunslinger", "wait 0.1");
             var one = Player(0);
             var two = Player(1);
@@ -105,10 +116,26 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
+        public void InGunslingerTheSurvivorsGetABulletWhenTheyHaveSpentTheirsAfterOneIsOut()
+        {
+            using var game = Joined(3);
+            game.Run("load minigame_gunslinger", "wait 0.1");
+            var three = Player(2);
+            three.ammoInClip = 0;
+            three.health = 0; // out, with no bullet
+            game.Run("wait 0.1");
+            Assert.True(three == null);
+            Player(0).ammoInClip = 0;
+            Player(1).ammoInClip = 0;
+            game.Run("wait 0.1");
+            Assert.Equal(1, Player(0).ammoInClip);
+        }
+
+        [Fact]
         public void TheHotPotatoFollowsItsFasterHolderPassesOnABeepsDownAndTheLogicSpawnerStartsTheNextRound()
         {
-            using var game = new Game("menu_characterSelect_minigame");
-            game.Run("wait 0.1", "press A 1", "press A 2", "press A 3", "wait 0.1", "press A 1", "press A 2", "press A 3", "wait 0.1", "load minigame_hotPotato", "wait 1.1");
+            using var game = Joined(3);
+            game.Run("load minigame_hotPotato", "wait 1.1");
             var bomb = Game.Find<script_minigame_hotpotato_bomb>();
             var holder = Game.FindAll<script_playerController_minigame>().Single(p => p.access_speedBoost > 0);
             Assert.Equal(holder.transform.position + bomb.bombOffset, bomb.transform.position);
@@ -132,7 +159,7 @@ namespace PowerlessHeroes.Tests
         [Fact]
         public void InMagicBurgerTreeMashingARaisesThePileAndTheFirstToTheWinningScoreScores()
         {
-            using var game = TwoPlayers();
+            using var game = Joined();
             game.Run("load minigame_magicBurgerTree", "wait 0.1");
             var pile = GameObject.Find("Cash Pile 1");
             for (int i = 0; i < 10; i++) game.Run("press A 1", "wait 0.02");
@@ -143,9 +170,22 @@ namespace PowerlessHeroes.Tests
         }
 
         [Fact]
+        public void InMagicBurgerTreeTheWinnerScoresWhateverOrderThePlayersAreFoundIn()
+        {
+            using var game = Joined(3);
+            game.Run("load minigame_magicBurgerTree", "wait 0.1");
+            var tree = Game.Find<script_minigame_magicBurgerTree>();
+            var found = (script_playerController_minigame[])Build.Get(tree, "playerScriptList");
+            Build.Set(tree, "playerScriptList", found.Skip(1).Append(found[0]).ToArray()); // the tag search's order is not the ids'
+            for (int i = 0; i < 20; i++) game.Run("press A 1", "wait 0.02");
+            game.Run("wait 0.1");
+            Assert.Equal(new[] { 1, 0, 0, 0 }, Scores().points);
+        }
+
+        [Fact]
         public void AtTheScoreLimitTheWinnerShowsWithTheHeroHeadshotThenTheLobbyLoads()
         {
-            using var game = TwoPlayers();
+            using var game = Joined();
             Scores().GivePlayerPoint(1);
             game.Run("load minigame_magicBurgerTree", "wait 0.1");
             for (int i = 0; i < 20; i++) game.Run("press A 2", "wait 0.02");

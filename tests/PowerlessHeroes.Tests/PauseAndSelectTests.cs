@@ -45,6 +45,7 @@ namespace PowerlessHeroes.Tests
             Assert.Contains("\"player_cash\":[99999,", save);
             Assert.Contains("\"player_health\":[100,", save);
             Assert.Contains("\"currentWave\":0", save);
+            Assert.DoesNotContain("instanceID", save); // a later run has other instance ids
             game.Run("wait 2");
             Assert.Equal("menu_characterSelect", game.Scene);
         }

@@ -43,7 +43,7 @@ public class script_bullet : MonoBehaviour
         fade = weaponType.fade;
         enemyHitCount = weaponType.enemyHitCount;
         ricochetTimes = weaponType.ricochetTimesBeforeDestroy + weaponUpgrades_ricochet;
-        boomerang_timeBeforeTurn = timeAliveMax / 1f;
+        boomerang_timeBeforeTurn = timeAliveMax / 2f;
         float varientMaxReduction = weaponType.bulletSpeedVarient;
         float varient = Random.Range(1 - varientMaxReduction, 1);
         float newBulletVelocity = bulletSpeed * varient;
@@ -76,13 +76,6 @@ public class script_bullet : MonoBehaviour
 
     void Update()
     {
-        if(!weaponType.electricShock) {
-            Projectile();
-        }
-        else {
-            ElectricUpdate();
-        }
-
         if(weaponType.electricShock) {
             ElectricUpdate();   
         }
@@ -287,28 +280,26 @@ public class script_bullet : MonoBehaviour
         RaycastHit hit;
         bool isHit = Physics.Raycast(new Ray(transform.position, transform.forward), out hit);
 
-        if(isHit) {
-            if(Vector3.Distance(transform.position, hit.collider.gameObject.transform.position) <= weaponType.electricShockReach && hit.collider.gameObject.CompareTag("Enemy")) {
-                electricDestination = hit.collider.gameObject.transform.position;
-                electricDestination.y = 0.25f;
+        if(isHit && Vector3.Distance(transform.position, hit.collider.gameObject.transform.position) <= weaponType.electricShockReach && hit.collider.gameObject.CompareTag("Enemy")) {
+            electricDestination = hit.collider.gameObject.transform.position;
+            electricDestination.y = 0.25f;
 
-                enemyIDsHit.Add(hit.collider.gameObject.GetInstanceID());
+            enemyIDsHit.Add(hit.collider.gameObject.GetInstanceID());
 
-                electricOrigin = hit.collider.gameObject.transform.position;
-                electricOrigin.y = 0.25f;
-                hit.collider.GetComponent<script_enemy>().hitByBullet(damage);
-                hit.collider.GetComponent<script_enemy>().lastShotPosition = positionOfPlayerWhoShotMe;
-                
-                electric_audioSource.clip = weaponType.electricalSound;
-                electric_audioSource.Play();
+            electricOrigin = hit.collider.gameObject.transform.position;
+            electricOrigin.y = 0.25f;
+            hit.collider.GetComponent<script_enemy>().hitByBullet(damage);
+            hit.collider.GetComponent<script_enemy>().lastShotPosition = positionOfPlayerWhoShotMe;
+            
+            electric_audioSource.clip = weaponType.electricalSound;
+            electric_audioSource.Play();
+        }
+        else {
+            destroySelf();
+            if(idOfPlayerWhoShotMe != 5) {
+                global.player_ammoInClip[idOfPlayerWhoShotMe, global.player_weaponInventorySelected[idOfPlayerWhoShotMe]] ++;
             }
-            else {
-                destroySelf();
-                if(idOfPlayerWhoShotMe != 5) {
-                    global.player_ammoInClip[idOfPlayerWhoShotMe, global.player_weaponInventorySelected[idOfPlayerWhoShotMe]] ++;
-                }
-                return;
-            }
+            return;
         }
 
         SpriteRenderer[] spriteEffect = base.gameObject.GetComponentsInChildren<SpriteRenderer>();

@@ -444,8 +444,8 @@ public class script_playerController : MonoBehaviour
         {
             for (int i = 0; i < 4; i++)
             {
-                global.player_weaponUpgrades_slotCount[0,0] = 0;
-                global.player_weaponUpgrades_slotCount[0,1] = 0;
+                global.player_weaponUpgrades_slotCount[i,0] = 0;
+                global.player_weaponUpgrades_slotCount[i,1] = 0;
             }
         }
         if (global.player_weaponUpgrades_damage[playerID, global.player_weaponInventorySelected[playerID]] < 0)
@@ -678,11 +678,11 @@ public class script_playerController : MonoBehaviour
 					global.player_weaponSelected[playerID].clipSize;
 				// we need to adjust this amount to not over reload if we are using dedicated ammo
 				if (global.player_weaponSelected[playerID].catagory != 0 && // <- Is this a dedicated ammo?
-					global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] < 
+					global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] + global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]] < 
 					global.player_weaponSelected[playerID].clipSize) 
 				{ // if we don't have enough to fill the clip, don't try.
 					reloadAmount = 
-						global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1];
+						global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] + global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]];
 				}
 				
 				ReloadTriggered(reloadAmount);
@@ -1250,6 +1250,8 @@ public class script_playerController : MonoBehaviour
 			if (!Input.GetKey(KeyCode.DownArrow)) {
 				dancing = false;
 			}
+			walkingDirection = new Vector3( (moveRight ? 1f : 0f) - (moveLeft ? 1f : 0f), 0f, (moveUp ? 1f : 0f) - (moveDown ? 1f : 0f) );
+			transform.Translate( new Vector3( global.player_knockbackDirection[playerID].x, 0f, global.player_knockbackDirection[playerID].z ) * global.player_knockback[ playerID ] * Time.deltaTime );
 		} else {
 			float wallBuffer = 0.2f;
 			Ray raycastLeft = new Ray(transform.position, transform.TransformDirection(Vector3.left));
@@ -1611,11 +1613,11 @@ public class script_playerController : MonoBehaviour
 					global.player_weaponSelected[playerID].clipSize;
 				// we need to adjust this amount to not over reload if we are using dedicated ammo
 				if (global.player_weaponSelected[playerID].catagory != 0 && // <- Is this a dedicated ammo?
-					global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] < 
+					global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] + global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]] < 
 					global.player_weaponSelected[playerID].clipSize) 
 				{ // if we don't have enough to fill the clip, don't try.
 					reloadAmount = 
-						global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1];
+						global.player_ammo[playerID, global.player_weaponSelected[playerID].catagory-1] + global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]];
 				}
 				
 				ReloadTriggered(reloadAmount);

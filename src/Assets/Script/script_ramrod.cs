@@ -100,7 +100,7 @@ public class script_ramrod : MonoBehaviour
         global.GetComponent<AudioSource>().Play();
         global.addCameraShake(cameraShake * 2);
         global.player_health[playerID] -= damage;
-        players[playerID].GetComponent<script_playerController>().hitTime = global.player_hitTimeMax;
+        global.player[playerID].GetComponent<script_playerController>().hitTime = global.player_hitTimeMax;
     }
 
     public void hitByBullet(float DamageDone)
@@ -111,7 +111,7 @@ public class script_ramrod : MonoBehaviour
 
     void audioPlayHit()
     {
-        int soundID = Random.Range(0, 4);
+        int soundID = Random.Range(0, 5);
         hitSounds[soundID].Play();
     }
     void deleteCollision()

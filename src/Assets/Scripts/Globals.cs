@@ -234,13 +234,13 @@ public class Globals : MonoBehaviour
 	{
 		public float[] player_health;
 		public float[] player_cash;
-		public WeaponType[] player_weaponSelected;
+		public int[] player_weaponSelected;
 		public int[] player_weaponInventorySelected;
-		public WeaponType[] player_weaponInventory;
+		public int[] player_weaponInventory;
 		public int[] player_ammoInClip;
 		public int[] player_ammo;
 		public int currentWave;
-		public CostumeType[] player_costume;
+		public string[] player_costume;
 
 		public int[] weaponUpgrades_damage;
 		public int[] weaponUpgrades_reloadSpeed;
@@ -318,11 +318,11 @@ public class Globals : MonoBehaviour
 
 			player_health = saveInfo.player_health;
 			player_cash = saveInfo.player_cash;
-			player_weaponSelected = saveInfo.player_weaponSelected;
+			player_weaponSelected = System.Array.ConvertAll(saveInfo.player_weaponSelected, w => w < 0 ? null : lib_weapons[w]);
 			player_weaponInventorySelected = saveInfo.player_weaponInventorySelected;
-			player_costume = saveInfo.player_costume;
+			player_costume = System.Array.ConvertAll(saveInfo.player_costume, c => Resources.Load<CostumeType>("Costumes/" + c));
 
-			WeaponType[] loadedWeaponInventory = saveInfo.player_weaponInventory;
+			int[] loadedWeaponInventory = saveInfo.player_weaponInventory;
 			int[] loadedAmmoInClip = saveInfo.player_ammoInClip;
 			int[] loadedAmmo = saveInfo.player_ammo;
 
@@ -331,7 +331,7 @@ public class Globals : MonoBehaviour
 				for(int i = 0; i < 4; i++)
 				{
 					int coord = i + 4 * p;
-					player_weaponInventory[p,i] = loadedWeaponInventory[coord];
+					player_weaponInventory[p,i] = lib_weapons[loadedWeaponInventory[coord]];
 					player_ammoInClip[p,i] = loadedAmmoInClip[coord];
 				}
 				for(int i = 0; i < 3; i++)
@@ -412,7 +412,7 @@ public class Globals : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		Debugging();
+		if(Debug.isDebugBuild){Debugging();}
 		numberSafety();
 		pauseGameUpdate();
 		hud_updatePauseMenu();
@@ -433,7 +433,7 @@ public class Globals : MonoBehaviour
 	private void Debugging()
 	{
 		if(Input.GetKeyDown(KeyCode.Return)){cheated = true; for(int i = 0; i < playerCount; i++){player_cash[i] += 99999;}}
-		if(Input.GetKey(KeyCode.LeftShift)){FadeToBlack();}
+		if(Input.GetKey(KeyCode.LeftShift) && !tryingToLoadCharacterSelect){tryingToLoadCharacterSelect = true; FadeToBlack();}
 		int spawnCount = 1;
 		if(Input.GetKey(KeyCode.LeftShift))spawnCount = 100;
 
@@ -772,7 +772,7 @@ public class Globals : MonoBehaviour
 				player[i] = thisPlayer;
 				playerController[i] = thisPlayer.GetComponent<script_playerController>();
 
-				playerController[i].usingController = true;
+				playerController[i].usingController = playerAssignment.playerUsingController[i];
 				playerController[i].controllerID = controllerAssigned[i];
 				playerController[i].playerID = i;
 
@@ -944,7 +944,7 @@ public class Globals : MonoBehaviour
 		Time.timeScale = 1;
 		//Save Game
 		//save game state
-		WeaponType[] saveWeaponInventory = new WeaponType[16];
+		int[] saveWeaponInventory = new int[16];
 		int[] saveAmmoInClip = new int[16];
 		int[] saveAmmo = new int[12];
 
@@ -953,7 +953,7 @@ public class Globals : MonoBehaviour
 			for(int i = 0; i < 4; i++)
 			{
 				int coord = i + 4 * p;
-				saveWeaponInventory[coord] = player_weaponInventory[p,i];
+				saveWeaponInventory[coord] = System.Array.IndexOf(lib_weapons, player_weaponInventory[p,i]);
 				saveAmmoInClip[coord] = player_ammoInClip[p,i];
 			}
 			for(int i = 0; i < 3; i++)
@@ -992,8 +992,8 @@ public class Globals : MonoBehaviour
 		saveInfo.player_ammoInClip = saveAmmoInClip;
 		saveInfo.player_ammo = saveAmmo;
 		saveInfo.player_weaponInventorySelected = player_weaponInventorySelected;
-		saveInfo.player_weaponSelected = player_weaponSelected;
-		saveInfo.player_costume = player_costume;
+		saveInfo.player_weaponSelected = System.Array.ConvertAll(player_weaponSelected, w => System.Array.IndexOf(lib_weapons, w));
+		saveInfo.player_costume = System.Array.ConvertAll(player_costume, c => c ? c.name : "");
 
 		saveInfo.weaponUpgrades_damage = savePlayer_weaponUpgrades_damage;
 		saveInfo.weaponUpgrades_reloadSpeed = savePlayer_weaponUpgrades_reloadSpeed;
@@ -1184,6 +1184,7 @@ public class Globals : MonoBehaviour
 		thisPlayer.GetComponent<script_playerController>().playerID = playerAssignment.playerCount-1;
 
 		playerNew[playerNew.Length - 1] = thisPlayer;
+		playerControllerNew[playerControllerNew.Length - 1] = thisPlayer.GetComponent<script_playerController>();
 
 		player = playerNew;
 		playerController = playerControllerNew;

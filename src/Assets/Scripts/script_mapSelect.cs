@@ -98,6 +98,7 @@ public class script_mapSelect : MonoBehaviour
         {
             control_dUp[id] = false;
             control_dpad_upT[id] = false;
+            control_dpad_up_pressed[id] = false;
         }
 
         //Dpad Down
@@ -118,6 +119,7 @@ public class script_mapSelect : MonoBehaviour
         {
             control_dDown[id] = false;
             control_dpad_downT[id] = false;
+            control_dpad_down_pressed[id] = false;
         }
 
         //Dpad Left
@@ -174,13 +176,13 @@ public class script_mapSelect : MonoBehaviour
         }
 
 
-        if (Input.GetButtonDown("A "+(iD.ToString())))
+        if (Input.GetButtonDown("A "+(iD.ToString())) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
         {
             fadeToBlack_whereTo = lib_maps[selectedMap].mapSceneName;
             FadeToBlack();
         }
 
-        if (Input.GetButtonDown("B " + iD.ToString()))
+        if (Input.GetButtonDown("B " + iD.ToString()) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
         {
             fadeToBlack_whereTo = "map_hub";
             FadeToBlack();

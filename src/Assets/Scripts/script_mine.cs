@@ -4,10 +4,11 @@ public class script_mine : MonoBehaviour
 {
     public float damage;
     [SerializeField] GameObject explosionObject;
+    bool exploded;
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Enemy"))
+        if (other.CompareTag("Enemy") && !exploded)
         {
             Explode();
         }
@@ -15,6 +16,7 @@ public class script_mine : MonoBehaviour
 
     public void Explode()
     {
+        exploded = true;
         GameObject ex = Instantiate(explosionObject, transform.position, transform.rotation);
         ex.GetComponent<script_explosion>().damage = damage;
         Destroy(gameObject);

@@ -269,10 +269,10 @@ public class script_playerController_minigame : MonoBehaviour
                     }else
                     {
                         //Make sure there's enough ammo
-                        if(ammo < switch_weaponSelected.clipSize)
+                        if(ammo + ammoInClip < switch_weaponSelected.clipSize)
                         {
                             //This line states how much ammo we are putting back in the chamber.
-                            max = ammo;
+                            max = ammo + ammoInClip;
                         }
                     }
                     
@@ -453,6 +453,10 @@ public class script_playerController_minigame : MonoBehaviour
             {
                 s = false;
             }
+
+            //Hard locks the movement so players cannot move in any axis
+            if (switch_lockX) { a = false; d = false; }
+            if (switch_lockZ) { w = false; s = false; }
             
             //W
             if (w == true)
@@ -487,6 +491,8 @@ public class script_playerController_minigame : MonoBehaviour
 
                 moving = true;
             }
+
+            transform.Translate(new Vector3(knockbackDirection.x, 0, knockbackDirection.z) * knockback * Time.deltaTime);
         }else {
             //raycasts to prevent clipping. 
             //0.2f is the length of the raycasts to the sides allowed to see if you where near a wall.
@@ -907,8 +913,6 @@ public class script_playerController_minigame : MonoBehaviour
 
     private void addKnockback(float amount)
     {
-        Vector3 aimingDirection = new Vector3(-Input.GetAxisRaw("RHorizontal " + controllerID.ToString())
-                , 0, Input.GetAxisRaw("RVertical " + controllerID.ToString()));
         knockback += amount;
         knockbackDirection = aimingDirection;
     }

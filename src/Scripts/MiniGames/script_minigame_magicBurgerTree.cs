@@ -51,8 +51,9 @@ public class script_minigame_magicBurgerTree : MonoBehaviour
         {
             if(score[i] >= winningScore)
             {
-                int winningScript = playerScriptList[i].playerID;
+                int winningScript = System.Array.FindIndex(playerScriptList, p => p.playerID == i);
                 EndGame(winningScript);  
+                return;
             }
         }
     }
@@ -80,7 +81,7 @@ public class script_minigame_magicBurgerTree : MonoBehaviour
                 float percentToWinning = score[i] / winningScore; 
 
                 Vector3 cashPilePos = cashPiles[i].transform.position;
-                cashPilePos.y = -1 + (heightDifference * percentToWinning);
+                cashPilePos.y = cashPile_startY + (heightDifference * percentToWinning);
                 cashPiles[i].transform.position = cashPilePos;
             }
         }

@@ -289,7 +289,7 @@ public class script_playerSelect_globals : MonoBehaviour
         }
         globalInfo.playerCount = i;
         globalInfo.gameLoaded = false;
-        string savedPlayerSelect = JsonUtility.ToJson(new savedRoundInfo() { playerCount = globalInfo.playerCount, playerControllerID = globalInfo.playerControllerID, playerUsingController = globalInfo.playerUsingController, playerHero = globalInfo.playerHero, mapSelected = selectedMap.mapSceneName }); ;
+        string savedPlayerSelect = JsonUtility.ToJson(new savedRoundInfo() { playerCount = globalInfo.playerCount, playerControllerID = globalInfo.playerControllerID, playerUsingController = globalInfo.playerUsingController, playerHero = System.Array.ConvertAll(globalInfo.playerHero, h => h.heroID), mapSelected = selectedMap.mapSceneName }); ;
         string path = Path.Combine(Application.dataPath + "/lastGame_playerSelectInfo");
         File.WriteAllText(path, savedPlayerSelect);
 
@@ -302,13 +302,14 @@ public class script_playerSelect_globals : MonoBehaviour
     void loadLastMatch()
     {
         string path = Path.Combine(Application.dataPath + "/lastGame_playerSelectInfo");
+        if (!File.Exists(path)) { return; }
 
         string jsonLastGameInfo = File.ReadAllText(path);
         savedRoundInfo data = JsonUtility.FromJson<savedRoundInfo>(jsonLastGameInfo);
         globalInfo.playerCount = data.playerCount;
         globalInfo.playerControllerID = data.playerControllerID;
         globalInfo.playerUsingController = data.playerUsingController;
-        globalInfo.playerHero = data.playerHero;
+        globalInfo.playerHero = System.Array.ConvertAll(data.playerHero, id => lib_heroes[id]);
         globalInfo.gameLoaded = true;
 
         SceneManager.LoadScene(data.mapSelected);
@@ -319,7 +320,7 @@ public class script_playerSelect_globals : MonoBehaviour
         public int playerCount;
         public int[] playerControllerID;
         public bool[] playerUsingController;
-        public HeroType[] playerHero;
+        public int[] playerHero;
     }
     private class NetworkGameStart
     {

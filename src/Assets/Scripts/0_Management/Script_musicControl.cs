@@ -50,6 +50,7 @@ public class script_musicControl : MonoBehaviour
         storeMusic.Stop();
         storeMusicPlaying = true;
         storeMusic_stopTrigger = false;
+        storeMusic_beginFade = false;
 
         storeMusic.volume = 1.0f;
 
@@ -76,5 +77,6 @@ public class script_musicControl : MonoBehaviour
         bossMusic.Stop();
         storeMusic.Stop();
         roundMusic.Stop();
+        roundEndMusic.Stop();
     }
 }

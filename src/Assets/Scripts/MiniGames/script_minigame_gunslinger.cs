@@ -39,7 +39,7 @@ public class script_minigame_gunslinger : MonoBehaviour
         int emptyCount = 0;
         for(int i = 0; i < playerScriptList.Length; i++)
         {
-            if(playerScriptList[i].ammo <= 0 && playerScriptList[i].ammoInClip <= 0)
+            if(playerScriptList[i] != null && playerScriptList[i].ammo <= 0 && playerScriptList[i].ammoInClip <= 0)
                 emptyCount += 1;
         }
 

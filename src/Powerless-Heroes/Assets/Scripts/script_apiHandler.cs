@@ -34,7 +34,7 @@ public class script_apiHandler : MonoBehaviour
     IEnumerator PostGeneric(string url, string payload, string successMessage, string errorMessage)
     {
         byte[] payloadBytes = new UTF8Encoding().GetBytes(payload);
-        UnityWebRequest www = UnityWebRequest.Post(url, "POST");
+        using UnityWebRequest www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(payloadBytes);
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
@@ -53,7 +53,7 @@ public class script_apiHandler : MonoBehaviour
     IEnumerator PostGameSession(string url, string payload)
     {
         byte[] payloadBytes = new UTF8Encoding().GetBytes(payload);
-        UnityWebRequest www = UnityWebRequest.Post(url, "POST");
+        using UnityWebRequest www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(payloadBytes);
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
