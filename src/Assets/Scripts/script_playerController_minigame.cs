@@ -346,6 +346,7 @@ public class script_playerController_minigame : MonoBehaviour
         if (playerPlane.Raycast(ray, out hitDistance))
         {
             Vector3 targetPoint = ray.GetPoint(hitDistance);
+            aimingDirection = (transform.position - targetPoint).normalized;
             Quaternion targetQ = Quaternion.LookRotation(targetPoint - transform.position);
             targetQ.x = 0;
             targetQ.z = 0;
