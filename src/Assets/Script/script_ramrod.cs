@@ -3,7 +3,6 @@ using UnityEngine;
 public class script_ramrod : MonoBehaviour
 {
     private Globals global;
-    private GameObject[] players;
     private AudioSource[] hitSounds = new AudioSource[5];
     private AudioSource landSound;
     public float damage;
@@ -27,7 +26,6 @@ public class script_ramrod : MonoBehaviour
     void Awake()
     {
         global = GameObject.Find("Globals").GetComponent<Globals>();
-        players = GameObject.FindGameObjectsWithTag("Player");
 
         AudioSource[] audioSources = GetComponents<AudioSource>();
         hitSounds[0] = audioSources[0];
