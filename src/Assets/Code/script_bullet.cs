@@ -32,7 +32,7 @@ public class script_bullet : MonoBehaviour
 
     void Awake() {
         if(GameObject.Find("Globals") != null) {
-            global = GameObject.Find("Globals").GetComponent<Globals>().GetComponent<Globals>();
+            global = GameObject.Find("Globals").GetComponent<Globals>();
         }
     }
 

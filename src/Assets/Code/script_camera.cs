@@ -59,8 +59,8 @@ public class script_camera : MonoBehaviour
             cameraShakeValue = Vector3.zero;
         }
 
-        float dividebyme2 = global.camera_cameraShake * global.camera_cameraShakeDecay * Time.deltaTime;
-        global.camera_cameraShake -= dividebyme2;
+        float shakeDecrease = global.camera_cameraShake * global.camera_cameraShakeDecay * Time.deltaTime;
+        global.camera_cameraShake -= shakeDecrease;
         if(global.camera_cameraShake < 0.015f) {
             global.camera_cameraShake = 0;
         }
@@ -136,12 +136,12 @@ public class script_camera : MonoBehaviour
 
             
 
-            Vector3 outt = new Vector3();
-            outt.x = middle.x;
-            outt.z = middle.z - (distanceFromPlayer);
-            outt.y = middle.y + distanceFromPlayer;
+            Vector3 cameraGoal = new Vector3();
+            cameraGoal.x = middle.x;
+            cameraGoal.z = middle.z - (distanceFromPlayer);
+            cameraGoal.y = middle.y + distanceFromPlayer;
 
-            cameraParent.transform.position = Vector3.SmoothDamp(cameraParent.transform.position, outt, ref velocity, smooth);
+            cameraParent.transform.position = Vector3.SmoothDamp(cameraParent.transform.position, cameraGoal, ref velocity, smooth);
             transform.position = cameraParent.transform.position + cameraShakeValue;
 
             

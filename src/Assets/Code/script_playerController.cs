@@ -826,7 +826,7 @@ public class script_playerController : MonoBehaviour
         if (global.player_health[playerID] <= 0f)
         {
             global.playerAlive[playerID] = false;
-            GameObject go = Instantiate(bloodSplatter, transform.position, transform.rotation);
+            Instantiate(bloodSplatter, transform.position, transform.rotation);
             Destroy(gameObject);
         }
 	}
@@ -1300,42 +1300,42 @@ public class script_playerController : MonoBehaviour
 				}
 			}
 
-			float moveVertical = Input.GetAxis ( "Horizontal " + controllerID.ToString() );
-			float moveHorizontal = Input.GetAxis ( "Vertical " + controllerID.ToString() );
-			if (moveVertical != 0 || moveHorizontal != 0) {
+			float moveHorizontal = Input.GetAxis ( "Horizontal " + controllerID.ToString() );
+			float moveVertical = Input.GetAxis ( "Vertical " + controllerID.ToString() );
+			if (moveHorizontal != 0 || moveVertical != 0) {
 				dancing = false;
 			}
 
-			if (blockLeft && moveVertical < 0)
-			{
-				moveVertical = 0;
-			}
-			if (blockRight && moveVertical > 0)
-			{
-				moveVertical = 0;
-			}
-			if (blockForward && moveHorizontal > 0)
+			if (blockLeft && moveHorizontal < 0)
 			{
 				moveHorizontal = 0;
 			}
-			if (blockBack && moveHorizontal < 0)
+			if (blockRight && moveHorizontal > 0)
 			{
 				moveHorizontal = 0;
+			}
+			if (blockForward && moveVertical > 0)
+			{
+				moveVertical = 0;
+			}
+			if (blockBack && moveVertical < 0)
+			{
+				moveVertical = 0;
 			}
 			
 			// Left Stick	
-			if (moveVertical != 0) 
+			if (moveHorizontal != 0) 
 			{
-				transform.Translate( Vector3.right * global.player_speed[ playerID ] * moveVertical * Time.deltaTime );
+				transform.Translate( Vector3.right * global.player_speed[ playerID ] * moveHorizontal * Time.deltaTime );
 				isWalking = true;
 			}
 			
-			if (moveHorizontal != 0)
+			if (moveVertical != 0)
 			{
-				transform.Translate( Vector3.forward * global.player_speed[ playerID ] * moveHorizontal * Time.deltaTime );
+				transform.Translate( Vector3.forward * global.player_speed[ playerID ] * moveVertical * Time.deltaTime );
 				isWalking = true;
 			}
-			walkingDirection = new Vector3( moveVertical, 0f, moveHorizontal );
+			walkingDirection = new Vector3( moveHorizontal, 0f, moveVertical );
 
 			// Knockback
 			float moveKnockbackX = global.player_knockbackDirection[playerID].x;
@@ -1653,7 +1653,7 @@ public class script_playerController : MonoBehaviour
 			Quaternion rotationQuaternion = bulletSpawnPoint.transform.rotation * Quaternion.Euler(new Vector3(0f, randomValue, 0f));
 			
 			GameObject shootBullet = Instantiate( bullet, bulletSpawnPoint.transform.position, 
-				rotationQuaternion) as GameObject; 
+				rotationQuaternion); 
 			
 			// Variety
 			float minimum = 0.7f;
@@ -1780,9 +1780,9 @@ public class script_playerController : MonoBehaviour
 	void bombInteraction()
 	{
 		float distance = Vector3.Distance(global.bombLocation, transform.position);
-		bool control_bulb = Input.GetButtonDown("A " + controllerID.ToString());
+		bool control_bomb = Input.GetButtonDown("A " + controllerID.ToString());
 
-		if (distance <= 1f & control_bulb & !global.player_holdingBomb[playerID])
+		if (distance <= 1f & control_bomb & !global.player_holdingBomb[playerID])
 		{
 			
 			if (!global.bombHeld)
@@ -1797,7 +1797,7 @@ public class script_playerController : MonoBehaviour
 			
 		}
 		else 
-		if (global.player_holdingBomb[playerID] & control_bulb)
+		if (global.player_holdingBomb[playerID] & control_bomb)
 		{
 			global.playerDroppedBomb();
 		}

@@ -284,7 +284,7 @@ public class script_spawnAI : MonoBehaviour {
             minibossCountdown();
         }
 
-        int BIG_DEBUG_enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         //Ramrod stuff
         if (currentWave >= ramrodFirstWave) {
@@ -320,7 +320,7 @@ public class script_spawnAI : MonoBehaviour {
             }
 
             //If there are no enemies currently on the map we don't want to wait for a chunk spawn timer to spawn more enemies
-            if (BIG_DEBUG_enemyCount <= 0) {
+            if (enemyCount <= 0) {
                 slot_timeBeforeNextChunk[slot] = 0;
             }
         }
@@ -340,7 +340,7 @@ public class script_spawnAI : MonoBehaviour {
             waveEndDelaySafety = 0;
         }
 
-        if (chunkCompletes == currentWave && BIG_DEBUG_enemyCount <= 0 && waveEndDelaySafety <= 0) {
+        if (chunkCompletes == currentWave && enemyCount <= 0 && waveEndDelaySafety <= 0) {
             state = "WaveEnd";
         }
     }
@@ -502,9 +502,7 @@ public class script_spawnAI : MonoBehaviour {
     }
 
     private string writeTrackedInformationForHud() {
-        string textWrite = "";
-
-        textWrite = "Damage Dealt\n";
+        string textWrite = "Damage Dealt\n";
 
         for (int i = 0; i < global.playerCount; i++) {
             string textStart = "";
@@ -517,7 +515,7 @@ public class script_spawnAI : MonoBehaviour {
             textStart += ("Player " + (i + 1).ToString() + ": ");
 
             if (i < global.playerCount - 1) {
-                textEnd += string.Format("    ");
+                textEnd += "    ";
             }
 
             string currentPlayerDamage = Mathf.RoundToInt(track_playerDamageDealt[i]).ToString();
@@ -535,14 +533,14 @@ public class script_spawnAI : MonoBehaviour {
         checkForReplacements(); //end-game enemies
 
         //Calculate Wave Weight
-        float weightFirstWave = firstWaveWeight + (waveWeightIncrease * (currentWave - 1));
+        float waveWeight = firstWaveWeight + (waveWeightIncrease * (currentWave - 1));
         float weightMultiplier = 1;
 
         if (global.playerCount > 1) {
             weightMultiplier += (global.playerCount - 1) * playerWeightMultiplier;
         }
 
-        float totalWeight = Mathf.Ceil(weightFirstWave / currentWave) * weightMultiplier;
+        float totalWeight = Mathf.Ceil(waveWeight / currentWave) * weightMultiplier;
 
         //Ramrod Time Before Spawning
         float timeLeft = firstWaveTimeLimit + (waveTimeLimitIncrease * (currentWave - 1));
@@ -601,7 +599,7 @@ public class script_spawnAI : MonoBehaviour {
 
             //Calculate the number of enemies in this slot
             float enemyWeight = slot_enemyObject[slot].GetComponentInChildren<script_enemy>().enemyType.spawnWeight;
-            int totalEnemiesInSlot = Mathf.CeilToInt((float)(slotWeight / enemyWeight));
+            int totalEnemiesInSlot = Mathf.CeilToInt(slotWeight / enemyWeight);
 
             //Calculate the number of chunks to break this slot up into
             int numberOfChunksInSlot = UnityEngine.Random.Range(this.minChunkCountPerWave, this.maxChunkCountPerWave + 1);
@@ -620,7 +618,7 @@ public class script_spawnAI : MonoBehaviour {
             }
 
             //Calculate wait time between spawning chunks and save it to the arry
-            slot_timeBetweenChunks[slot] = Mathf.CeilToInt((float)timeLeft / numberOfChunksInSlot);
+            slot_timeBetweenChunks[slot] = Mathf.CeilToInt(timeLeft / numberOfChunksInSlot);
             slot_timeBeforeNextChunk[slot] = slot_timeBetweenChunks[slot];
 
             //stop since slot 0 is generic giving it extra time to kill it before accidentally spawning slot 1
