@@ -480,12 +480,12 @@ public class Globals : MonoBehaviour
 		camera_cameraShake = amount;
 	}
 
-	private void debug_spawnObject(GameObject Object, int Count)
+	private void debug_spawnObject(GameObject spawnObject, int count)
 	{
-		for(int i = 0; i < Count; i++)
+		for(int i = 0; i < count; i++)
 		{
 			Vector3 randomSpawn = player[0].transform.position;
-			Instantiate(Object, randomSpawn, Quaternion.Euler(Vector3.zero));
+			Instantiate(spawnObject, randomSpawn, Quaternion.Euler(Vector3.zero));
 		}
 	}
 
@@ -510,13 +510,13 @@ public class Globals : MonoBehaviour
 		store_open[id] = false;
 		store_inputPercent[id] = 0;
 
-		int closedStoreCount = 0;
+		int openStoreCount = 0;
 		for(int i = 0; i < playerCount; i++)
 		{
-			if(store_open[i]){closedStoreCount++;}
+			if(store_open[i]){openStoreCount++;}
 		}
 
-		if(closedStoreCount == 0){store_controls.SetActive(false);}
+		if(openStoreCount == 0){store_controls.SetActive(false);}
 	}
 
 	public void hud_store_closeAll()
@@ -529,17 +529,17 @@ public class Globals : MonoBehaviour
 		}
 	}
 
-	public void store_buyPlayerWeapon(int playerID, WeaponType weaponID)
+	public void store_buyPlayerWeapon(int playerID, WeaponType weapon)
 	{
 		
-		player_cash[playerID] -= weaponID.price;
-		playerController[playerID].recieveWeapon(weaponID);
+		player_cash[playerID] -= weapon.price;
+		playerController[playerID].recieveWeapon(weapon);
 		playerController[playerID].audioSource_purchaseWeapon.Play();
 
 		resetPlayerWeaponUpgrades(playerID, player_weaponInventorySelected[playerID]);
 
 		NetworkWeaponPurchase purchase = new NetworkWeaponPurchase();
-		purchase.name = weaponID.name;
+		purchase.name = weapon.name;
 		purchase.wave_purchased = spawnAI.currentWave+1;
 		purchase.cheated = cheated;
 
@@ -562,10 +562,10 @@ public class Globals : MonoBehaviour
 		player_weaponUpgrades_slotCount[playerID, slot] = 0;
 	}
 
-	public void store_sellPlayerWeapon(int playerID, WeaponType weaponID)
+	public void store_sellPlayerWeapon(int playerID, WeaponType weapon)
 	{
 		//on sell refund 
-		player_cash[playerID] += weaponID.price/storeWeaponCashBackMultiplier;
+		player_cash[playerID] += weapon.price/storeWeaponCashBackMultiplier;
 		playerController[playerID].recieveWeapon(lib_weapons[0]);
 		playerController[playerID].audioSource_sellWeapon.Play();
 	}
@@ -597,9 +597,9 @@ public class Globals : MonoBehaviour
 	void closeEnoughToStore()
 	{
 		bool playerCloseEnough = false;
-		foreach(script_playerController Player in playerController)
+		foreach(script_playerController controller in playerController)
 		{
-			if(Player.store_closeEnough)playerCloseEnough = true;
+			if(controller.store_closeEnough)playerCloseEnough = true;
 		}
 		bool showAmmoPanel = false;
 		if(!intermission && playerCloseEnough)showAmmoPanel = true;
@@ -654,10 +654,10 @@ public class Globals : MonoBehaviour
 		hud_purchaseAmmoDuringWave.SetActive(false);
 		for(int i = 0; i < 4; i++)
 		{
-			hud_gameRunning[i] = GameObject.Find("Player " + System.Convert.ToInt16(i+1));
-			store_object[i] = GameObject.Find("Store HUD " + System.Convert.ToInt16(i+1));
-			store_openControls[i] = GameObject.Find("Store Controls Player " + System.Convert.ToInt16(i+1));
-			weaponUpgradeUI_object[i] = GameObject.Find("Weapon Upgrade HUD " + System.Convert.ToInt16(i+1));
+			hud_gameRunning[i] = GameObject.Find("Player " + (i+1));
+			store_object[i] = GameObject.Find("Store HUD " + (i+1));
+			store_openControls[i] = GameObject.Find("Store Controls Player " + (i+1));
+			weaponUpgradeUI_object[i] = GameObject.Find("Weapon Upgrade HUD " + (i+1));
 
 			hud_gameRunning[i].SetActive(true);
 			store_object[i].SetActive(false);
@@ -729,14 +729,14 @@ public class Globals : MonoBehaviour
 
 	void spawnPlayers()
 	{
-		int Count = playerAssignment.playerCount;
-		playerCount = Count;
-		player = new GameObject[Count];
-		playerController = new script_playerController[Count];
-		controllerAssigned = new int[Count];
-		player_readyForWave = new bool[Count];
+		int count = playerAssignment.playerCount;
+		playerCount = count;
+		player = new GameObject[count];
+		playerController = new script_playerController[count];
+		controllerAssigned = new int[count];
+		player_readyForWave = new bool[count];
 
-		for(int i = 0; i < Count; i++)
+		for(int i = 0; i < count; i++)
 		{
 			controllerAssigned[i] = playerAssignment.playerControllerID[i];
 			playerAlive[i] = true;
@@ -915,18 +915,18 @@ public class Globals : MonoBehaviour
 		cashQueueBalance += count;
 	}
 
-	public void giveMoneyToAll(float Amount)
+	public void giveMoneyToAll(float amount)
 	{
 		for(int i = 0; i < playerCount; i++)
 		{
-			player_cash[i]+=Amount;
+			player_cash[i]+=amount;
 		}
-		track_totalMoneyEarned += Amount;
+		track_totalMoneyEarned += amount;
 	}
 
-	public void giveMoneyToPlayer(float Amount, int playerID)
+	public void giveMoneyToPlayer(float amount, int playerID)
 	{
-		player_cash[playerID] += Amount;
+		player_cash[playerID] += amount;
 	}
 
 	//Scene Management
@@ -1010,7 +1010,7 @@ public class Globals : MonoBehaviour
 		}
 
 		string json = JsonUtility.ToJson(saveInfo);
-		System.IO.File.WriteAllText(Application.dataPath + "/lastGame_gameInfo", json);
+		File.WriteAllText(Application.dataPath + "/lastGame_gameInfo", json);
 
 
 		FadeToBlack();
@@ -1290,7 +1290,7 @@ public class Globals : MonoBehaviour
 			int start_costumeIndex = (i * 10) + 1;
 			for(int j = start_costumeIndex; j < (start_costumeIndex+10); j++)
 			{
-				list.costumeList[j] = j < costumeCount ? true : false;
+				list.costumeList[j] = j < costumeCount;
 			}
 		}
 
