@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using System;
 using UnityEngine.VFX;
 
 public class script_enemy : MonoBehaviour
@@ -215,12 +214,12 @@ public class script_enemy : MonoBehaviour
         {
             // Randomly Offset them a little bit so enemies do not stack on each other at spawn
             float randomnumberOffset = 2.5f;
-            float rand1 = UnityEngine.Random.Range(-randomnumberOffset, randomnumberOffset);
-            float rand2 = UnityEngine.Random.Range(-randomnumberOffset, randomnumberOffset);
+            float offsetX = UnityEngine.Random.Range(-randomnumberOffset, randomnumberOffset);
+            float offsetZ = UnityEngine.Random.Range(-randomnumberOffset, randomnumberOffset);
 
             Vector3 offsetPosition = transform.position;
-            offsetPosition.x += rand1;
-            offsetPosition.z += rand2;
+            offsetPosition.x += offsetX;
+            offsetPosition.z += offsetZ;
             transform.position = offsetPosition;
 
             health *= 1f + healthBonus;
@@ -239,7 +238,7 @@ public class script_enemy : MonoBehaviour
 
         global.hud_displayBossHealthbar(enemyType.name);
 
-        health += enemyType.health * (Convert.ToSingle(global.playerCount - 1) * 0.5f);
+        health += enemyType.health * ((global.playerCount - 1) * 0.5f);
         boss_maxHealth = health;
 
         boss_material = enemyType.spriteMat[0];
@@ -427,12 +426,12 @@ public class script_enemy : MonoBehaviour
     {
         int oldPhase = boss_currentPhase;
 
-        int healthDivided4Phases = Mathf.FloorToInt(boss_maxHealth / boss_phaseCount);
-        int healthTimeDivided4Phases = Mathf.FloorToInt((boss_maxHealth - health));
+        int healthPerPhase = Mathf.FloorToInt(boss_maxHealth / boss_phaseCount);
+        int healthLost = Mathf.FloorToInt((boss_maxHealth - health));
 
-        if(healthTimeDivided4Phases > boss_maxHealth) { healthTimeDivided4Phases = Mathf.FloorToInt (boss_maxHealth); }
+        if(healthLost > boss_maxHealth) { healthLost = Mathf.FloorToInt (boss_maxHealth); }
 
-        boss_currentPhase = Mathf.FloorToInt(healthTimeDivided4Phases / healthDivided4Phases);
+        boss_currentPhase = Mathf.FloorToInt(healthLost / healthPerPhase);
         if(boss_currentPhase >= boss_phaseCount) { boss_currentPhase = boss_phaseCount - 1; }
 
         if(oldPhase != boss_currentPhase && health > 0)
@@ -446,7 +445,7 @@ public class script_enemy : MonoBehaviour
         Debug.Log("<color=purple>Boss Phase Updated</color>");
         global.hud_updateBossHealthbarColor(new Color(1f, 1f, 1f, 1f));        
 
-        float newPhasePitch = Convert.ToSingle(boss_currentPhase) + (Convert.ToSingle(boss_currentPhase) * 0.25f);
+        float newPhasePitch = boss_currentPhase + (boss_currentPhase * 0.25f);
         boss_newPhaseAudioSource.volume = 1f;
         boss_newPhaseAudioSource.pitch = newPhasePitch;
         boss_newPhaseAudioSource.Play();
@@ -623,13 +622,12 @@ public class script_enemy : MonoBehaviour
 
     private void BossSideItem()
     {
-        GameObject[] items = enemyType.bossPhases[boss_currentPhase].sideItems;
         for (int i = 0; i < enemyType.bossPhases[boss_currentPhase].sideItems.Length; i++)
         {
             boss_sideItemDelays[i] -= Time.deltaTime;
             if (boss_sideItemDelays[i] <= 0f)
             {
-                GameObject item = Instantiate(enemyType.bossPhases[boss_currentPhase].sideItems[i], transform.position, transform.rotation);
+                Instantiate(enemyType.bossPhases[boss_currentPhase].sideItems[i], transform.position, transform.rotation);
                 boss_sideItemDelays[i] = enemyType.bossPhases[boss_currentPhase].sideItemDelays[i];
             }
         }
@@ -882,13 +880,13 @@ public class script_enemy : MonoBehaviour
             {
                 // Explosion deals additional damage to enemies that were in range at time of death
 
-                GameObject bulletType = enemyType.blaster_explosionObject;
+                GameObject explosionType = enemyType.blaster_explosionObject;
                 if (blasterHitByBlaster)
                 {
-                    bulletType = global.explosionObject;
+                    explosionType = global.explosionObject;
                 }                
 
-                GameObject explosion = Instantiate(bulletType, gameObject.transform.position, gameObject.transform.rotation);
+                GameObject explosion = Instantiate(explosionType, gameObject.transform.position, gameObject.transform.rotation);
                 explosion.GetComponent<script_explosion>().damage = enemyType.damage;
 
                 for (int i = 0; i < global.playerCount; i++)
@@ -1014,10 +1012,10 @@ public class script_enemy : MonoBehaviour
         float rayLength = 0.35f;
 
         //--------------------------------------------------
-        Ray rayLeft = new Ray(base.transform.position, transform.TransformDirection(Vector3.left));
-        Ray rayRight = new Ray(base.transform.position, transform.TransformDirection(Vector3.right));
-        Ray rayTop = new Ray(base.transform.position, transform.TransformDirection(Vector3.forward));
-        Ray rayBottom = new Ray(base.transform.position, transform.TransformDirection(Vector3.back));
+        Ray rayLeft = new Ray(transform.position, transform.TransformDirection(Vector3.left));
+        Ray rayRight = new Ray(transform.position, transform.TransformDirection(Vector3.right));
+        Ray rayTop = new Ray(transform.position, transform.TransformDirection(Vector3.forward));
+        Ray rayBottom = new Ray(transform.position, transform.TransformDirection(Vector3.back));
 
         RaycastHit hitInformationLeft, hitInformationRight, hitInformationTop, hitInformationBottom;
 
@@ -1137,10 +1135,10 @@ public class script_enemy : MonoBehaviour
         float rayLengthZPlane = 0.2f;
 
         //--------------------------------------------------
-        Ray rayLeft = new Ray(base.transform.position, transform.TransformDirection(Vector3.left));
-        Ray rayRight = new Ray(base.transform.position, transform.TransformDirection(Vector3.right));
-        Ray rayTop = new Ray(base.transform.position, transform.TransformDirection(Vector3.forward));
-        Ray rayBottom = new Ray(base.transform.position, transform.TransformDirection(Vector3.back));
+        Ray rayLeft = new Ray(transform.position, transform.TransformDirection(Vector3.left));
+        Ray rayRight = new Ray(transform.position, transform.TransformDirection(Vector3.right));
+        Ray rayTop = new Ray(transform.position, transform.TransformDirection(Vector3.forward));
+        Ray rayBottom = new Ray(transform.position, transform.TransformDirection(Vector3.back));
 
         RaycastHit hitInformationLeft, hitInformationRight, hitInformationTop, hitInformationBottom;
 
@@ -1241,7 +1239,7 @@ public class script_enemy : MonoBehaviour
             if (hitInformation.collider.tag == "Player Rigidbody") { spottedPlayer = true; }
         }
 
-        bool withinRange = (distanceToTarget <= enemyType.gunner_range) ? true : false;
+        bool withinRange = distanceToTarget <= enemyType.gunner_range;
 
         if(spottedPlayer && withinRange)
         {
@@ -1265,7 +1263,7 @@ public class script_enemy : MonoBehaviour
             if (hitInformation.collider.tag == "Player Rigidbody") { spottedPlayer = true; }
         }
 
-        bool withinRange = (distanceToTarget <= enemyType.gunner_range) ? true : false;
+        bool withinRange = distanceToTarget <= enemyType.gunner_range;
 
         if ((!spottedPlayer || !withinRange)) { gunnerState = "gunnerWalkToPlayer"; return; }
 
@@ -1386,8 +1384,7 @@ public class script_enemy : MonoBehaviour
     {
         this.transform.rotation = Quaternion.Euler(Vector3.zero);
 
-        Transform npcTransform = transform;
-        return Vector3.Angle(target.transform.position - npcTransform.position, npcTransform.forward);
+        return Vector3.Angle(target.transform.position - transform.position, transform.forward);
     }
 
     int getDirectionToTarget()
@@ -1503,10 +1500,10 @@ public class script_enemy : MonoBehaviour
 
     }
 
-    public void hitByBullet(float DamageDone)
+    public void hitByBullet(float damageDone)
     {
         audioPlayHit();
-        recieveDamage(DamageDone);
+        recieveDamage(damageDone);
         whiteFlashTime = whiteFlashTimeMax;
     }
 

@@ -101,10 +101,10 @@ public class script_ramrod : MonoBehaviour
         global.player[playerID].GetComponent<script_playerController>().hitTime = global.player_hitTimeMax;
     }
 
-    public void hitByBullet(float DamageDone)
+    public void hitByBullet(float damageDone)
     {
         audioPlayHit();
-        health -= DamageDone;
+        health -= damageDone;
     }
 
     void audioPlayHit()
