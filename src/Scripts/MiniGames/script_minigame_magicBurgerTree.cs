@@ -51,8 +51,8 @@ public class script_minigame_magicBurgerTree : MonoBehaviour
         {
             if(score[i] >= winningScore)
             {
-                int winningScript = System.Array.FindIndex(playerScriptList, p => p.playerID == i);
-                EndGame(winningScript);  
+                int winningIndex = System.Array.FindIndex(playerScriptList, p => p.playerID == i);
+                EndGame(winningIndex);  
                 return;
             }
         }
@@ -87,14 +87,14 @@ public class script_minigame_magicBurgerTree : MonoBehaviour
         }
     }
 
-    void EndGame(int winningPlayerID)
+    void EndGame(int winningIndex)
     {
         wonGame = true;
-        Debug.Log(playerScriptList[winningPlayerID].heroSelected.name + " Won!");
+        Debug.Log(playerScriptList[winningIndex].heroSelected.name + " Won!");
 
-        Debug.Log(playerScriptList[winningPlayerID].heroSelected.name + " Won! || " + playerScriptList[winningPlayerID].playerID);
-        int winningPlayerIDForScores = playerScriptList[winningPlayerID].playerID;
-        GameObject.Find("Score Manager").GetComponent<script_minigame_scoremanager>().GivePlayerPoint(winningPlayerIDForScores);
+        Debug.Log(playerScriptList[winningIndex].heroSelected.name + " Won! || " + playerScriptList[winningIndex].playerID);
+        int winningPlayerID = playerScriptList[winningIndex].playerID;
+        GameObject.Find("Score Manager").GetComponent<script_minigame_scoremanager>().GivePlayerPoint(winningPlayerID);
         Invoke("ReturnToRandomGame", 3f);
 
     }

@@ -289,8 +289,8 @@ public class script_playerSelect_globals : MonoBehaviour
         }
         globalInfo.playerCount = i;
         globalInfo.gameLoaded = false;
-        string savedPlayerSelect = JsonUtility.ToJson(new savedRoundInfo() { playerCount = globalInfo.playerCount, playerControllerID = globalInfo.playerControllerID, playerUsingController = globalInfo.playerUsingController, playerHero = System.Array.ConvertAll(globalInfo.playerHero, h => h.heroID), mapSelected = selectedMap.mapSceneName }); ;
-        string path = Path.Combine(Application.dataPath + "/lastGame_playerSelectInfo");
+        string savedPlayerSelect = JsonUtility.ToJson(new savedRoundInfo() { playerCount = globalInfo.playerCount, playerControllerID = globalInfo.playerControllerID, playerUsingController = globalInfo.playerUsingController, playerHero = System.Array.ConvertAll(globalInfo.playerHero, h => h.heroID), mapSelected = selectedMap.mapSceneName });
+        string path = Application.dataPath + "/lastGame_playerSelectInfo";
         File.WriteAllText(path, savedPlayerSelect);
 
         // Switch to game Map
@@ -301,7 +301,7 @@ public class script_playerSelect_globals : MonoBehaviour
 
     void loadLastMatch()
     {
-        string path = Path.Combine(Application.dataPath + "/lastGame_playerSelectInfo");
+        string path = Application.dataPath + "/lastGame_playerSelectInfo";
         if (!File.Exists(path)) { return; }
 
         string jsonLastGameInfo = File.ReadAllText(path);
