@@ -1,6 +1,3 @@
-using System;
-
-
 using UnityEngine;
 
 public class script_playerController_minigame : MonoBehaviour
@@ -146,10 +143,10 @@ public class script_playerController_minigame : MonoBehaviour
         {
             for (int i = 0; i < objectsToDestroyWith.Length; i++)
             {
-                UnityEngine.Object.Destroy(objectsToDestroyWith[i]);
+                Destroy(objectsToDestroyWith[i]);
             }
             
-            UnityEngine.Object.Destroy(this.gameObject);
+            Destroy(this.gameObject);
         }
         
         controllerID = playerID + 1;
@@ -236,12 +233,8 @@ public class script_playerController_minigame : MonoBehaviour
         bool buttonReload = false;
         if (!usingController) {
             buttonReload = Input.GetKeyDown(KeyCode.R);
-            Input.GetKeyDown(KeyCode.E);
-            Input.GetKeyDown(KeyCode.Escape);
         }else {
             buttonReload = Input.GetButtonDown("X " + controllerID.ToString());
-            Input.GetButtonDown("A " + controllerID.ToString());
-            Input.GetButtonDown("Y " + controllerID.ToString());
 
             //special
             minigameControl_a = Input.GetButtonDown("A " + controllerID.ToString());
@@ -359,16 +352,16 @@ public class script_playerController_minigame : MonoBehaviour
 
     private void updatePlayerAimController()
     {
-        bool forceShoot = false;
+        bool rightStickIdle = false;
         
         aimingDirection = new Vector3(-Input.GetAxisRaw("RHorizontal " + controllerID.ToString())
             , 0, Input.GetAxisRaw("RVertical " + controllerID.ToString()));
         if(aimingDirection == Vector3.zero)
         {
-            forceShoot = true;
+            rightStickIdle = true;
         }
 
-        if (forceShoot)
+        if (rightStickIdle)
         {
             aimingDirection = new Vector3(-Input.GetAxisRaw("Horizontal " + controllerID.ToString())
                 , 0, -Input.GetAxisRaw("Vertical " + controllerID.ToString()));
@@ -756,7 +749,7 @@ public class script_playerController_minigame : MonoBehaviour
 
     private void ShootAttempt()
     {
-        bool missedCooldown = false;
+        bool cooldownPassed = false;
         bool shootingBool = false;
         bool hasBullets = false;
         bool canHoldButtonToFire = switch_weaponSelected.automatic;
@@ -796,7 +789,7 @@ public class script_playerController_minigame : MonoBehaviour
         }
         else
         {
-            missedCooldown = true;
+            cooldownPassed = true;
             shootingBool = buttonDown;
         }
 
@@ -816,7 +809,7 @@ public class script_playerController_minigame : MonoBehaviour
         //is the gun ready to fire again?
         if(timeBetweenShots <= 0)
         {
-            missedCooldown = true;
+            cooldownPassed = true;
         }
         
         if (buttonDown && ammoInClip <= 0 && !reloading)
@@ -843,7 +836,7 @@ public class script_playerController_minigame : MonoBehaviour
             }
         }
 
-        if (missedCooldown && shootingBool && hasBullets && !reloading)
+        if (cooldownPassed && shootingBool && hasBullets && !reloading)
         {
             Shoot();
         }
