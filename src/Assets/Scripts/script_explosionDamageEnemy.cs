@@ -10,14 +10,14 @@ public class script_explosionDamageEnemy : MonoBehaviour
         
     }
 
-    float frameCount = .2f;
+    float timeBeforeDestroy = .2f;
 
     // Update is called once per frame
     void Update()
     {
-        if(frameCount > 0f)
+        if(timeBeforeDestroy > 0f)
         {
-            frameCount -= Time.deltaTime;
+            timeBeforeDestroy -= Time.deltaTime;
             return;
         }
 

@@ -27,7 +27,7 @@ public class script_hub_heroSelect : MonoBehaviour
     int lastHeroID;
 
     List<CostumeType> thisHeroesCostumes = new List<CostumeType>();
-    List<bool> thisHeroesCostumesLocked = new List<bool>();
+    List<bool> thisHeroesCostumesUnlocked = new List<bool>();
 
     CostumeType[] lib_costumes;
     LockedHeroes unlock_info;
@@ -58,16 +58,16 @@ public class script_hub_heroSelect : MonoBehaviour
         RefreshLockedInfo();
         global.hub_costumeSelected[playerID] = 0;
         thisHeroesCostumes.Clear();
-        thisHeroesCostumesLocked.Clear();
+        thisHeroesCostumesUnlocked.Clear();
         thisHeroesCostumes.Add(lib_costumes[0]);
-        thisHeroesCostumesLocked.Add(true);
+        thisHeroesCostumesUnlocked.Add(true);
 
         for (int i = 0; i < lib_costumes.Length; i++)
         {
             if (lib_costumes[i].forHero == global.hub_heroSelected[playerID] && lib_costumes[i].active)
             {
                 thisHeroesCostumes.Add(lib_costumes[i]);
-                thisHeroesCostumesLocked.Add(unlocked_costumes[i]);
+                thisHeroesCostumesUnlocked.Add(unlocked_costumes[i]);
             }
         }
 
@@ -94,17 +94,17 @@ public class script_hub_heroSelect : MonoBehaviour
             heroLocked = true;
         }
 
-        if(!thisHeroesCostumesLocked[global.hub_costumeSelected[playerID]])
+        if(!thisHeroesCostumesUnlocked[global.hub_costumeSelected[playerID]])
         {
             costumeLocked = true;
         }
 
-        if (!thisHeroesCostumesLocked[previousCostumeID])
+        if (!thisHeroesCostumesUnlocked[previousCostumeID])
         {
             previousCostumeLocked = true;
         }
 
-        if (!thisHeroesCostumesLocked[nextCostumeID])
+        if (!thisHeroesCostumesUnlocked[nextCostumeID])
         {
             nextCostumeLocked = true;
         }

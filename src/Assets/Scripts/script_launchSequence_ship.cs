@@ -59,8 +59,7 @@ public class script_launchSequence_ship : MonoBehaviour
         Vector3 createShip = transform.position;
         createShip.y = 0f;
 
-        GameObject go = Instantiate(shipObject, createShip, Quaternion.Euler(Vector3.zero));
-        global.reference_store = go;
+        global.reference_store = Instantiate(shipObject, createShip, Quaternion.Euler(Vector3.zero));
         global.SetStoreReferenceForAllPlayers();
 
     }

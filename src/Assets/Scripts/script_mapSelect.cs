@@ -79,9 +79,9 @@ public class script_mapSelect : MonoBehaviour
     }
     void playerInput(int id)
     {
-        int iD = id + 1; //Input is 1-4 not 0-3
+        int inputID = id + 1; //Input is 1-4 not 0-3
         //Dpad Up
-        if (Input.GetAxisRaw("Dpad Vertical " + iD.ToString()) == 1)
+        if (Input.GetAxisRaw("Dpad Vertical " + inputID.ToString()) == 1)
         {
             control_dUp[id] = true;
             if (!control_dpad_upT[id])
@@ -102,7 +102,7 @@ public class script_mapSelect : MonoBehaviour
         }
 
         //Dpad Down
-        if (Input.GetAxisRaw("Dpad Vertical " + iD.ToString()) == -1)
+        if (Input.GetAxisRaw("Dpad Vertical " + inputID.ToString()) == -1)
         {
             control_dDown[id] = true;
             if (!control_dpad_downT[id])
@@ -123,7 +123,7 @@ public class script_mapSelect : MonoBehaviour
         }
 
         //Dpad Left
-        if (Input.GetAxisRaw("Dpad Horizontal " + iD.ToString()) == -1)
+        if (Input.GetAxisRaw("Dpad Horizontal " + inputID.ToString()) == -1)
         {
             control_dLeft[id] = true;
             if (!control_dpad_leftT[id])
@@ -143,7 +143,7 @@ public class script_mapSelect : MonoBehaviour
         }
 
         //Dpad Right
-        if (Input.GetAxisRaw("Dpad Horizontal " + iD.ToString()) == 1)
+        if (Input.GetAxisRaw("Dpad Horizontal " + inputID.ToString()) == 1)
         {
             control_dRight[id] = true;
             if (!control_dpad_rightT[id])
@@ -176,13 +176,13 @@ public class script_mapSelect : MonoBehaviour
         }
 
 
-        if (Input.GetButtonDown("A "+(iD.ToString())) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
+        if (Input.GetButtonDown("A "+(inputID.ToString())) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
         {
             fadeToBlack_whereTo = lib_maps[selectedMap].mapSceneName;
             FadeToBlack();
         }
 
-        if (Input.GetButtonDown("B " + iD.ToString()) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
+        if (Input.GetButtonDown("B " + inputID.ToString()) && !IsInvoking("FadeToBlack") && !IsInvoking("FadeFromBlack"))
         {
             fadeToBlack_whereTo = "map_hub";
             FadeToBlack();

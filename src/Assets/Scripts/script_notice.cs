@@ -55,7 +55,7 @@ public class script_notice : MonoBehaviour
         if(global.noticeQueue.Count > 0){
             DisplayNotice(global.noticeQueue[global.noticeQueue.Count-1]); 
         }else{
-            HideNotice(); // ⁂ no more notices
+            HideNotice(); // no more notices
         }
     }
 

@@ -80,13 +80,13 @@ public class script_playerHud : MonoBehaviour
             string weaponName = global.player_weaponSelected[playerID].name;
             string remaingAmmo;
             //formats text to apear correctly
-            int ammoStickyNote = (int)global.player_weaponSelected[playerID].catagory - 1;
+            int ammoPoolIndex = global.player_weaponSelected[playerID].catagory - 1;
             if(global.player_weaponSelected[playerID].catagory == 0)
             {
                 remaingAmmo = global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]] + (" / " + "INF");
             }else
             {
-                remaingAmmo = global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]] + (" / " + global.player_ammo[playerID, ammoStickyNote]);
+                remaingAmmo = global.player_ammoInClip[playerID, global.player_weaponInventorySelected[playerID]] + (" / " + global.player_ammo[playerID, ammoPoolIndex]);
             }
             
             weaponText.text = weaponName + " : " + remaingAmmo;
