@@ -194,11 +194,11 @@ public class script_storeScreen : MonoBehaviour
 
         if (global.store_inputPercent[playerID] > 0)
         {
-            float fuelAmount_fill = purchaseBarFill_max * global.store_inputPercent[playerID];
+            float width_fill = purchaseBarFill_max * global.store_inputPercent[playerID];
 
             Vector2 sizeDelta_fill = rect_purchaseBarFill.sizeDelta;
 
-            sizeDelta_fill.x = fuelAmount_fill;
+            sizeDelta_fill.x = width_fill;
 
             rect_purchaseBarFill.sizeDelta = sizeDelta_fill;
 
@@ -207,11 +207,11 @@ public class script_storeScreen : MonoBehaviour
 
 
 
-            float fuelAmount_outline = purchaseBarOutline_max * global.store_inputPercent[playerID];
+            float width_outline = purchaseBarOutline_max * global.store_inputPercent[playerID];
 
             Vector2 sizeDelta_outline = rect_purchaseBarOutline.sizeDelta;
 
-            sizeDelta_outline.x = fuelAmount_outline;
+            sizeDelta_outline.x = width_outline;
 
             rect_purchaseBarOutline.sizeDelta = sizeDelta_outline;
 
@@ -250,11 +250,11 @@ public class script_storeScreen : MonoBehaviour
         }
         else if(global.store_inputPercent[playerID] < 0)
         {
-            float fuelAmount_fill = purchaseBarFill_max * -global.store_inputPercent[playerID];
+            float width_fill = purchaseBarFill_max * -global.store_inputPercent[playerID];
 
             Vector2 sizeDelta_fill = rect_purchaseBarFill.sizeDelta;
 
-            sizeDelta_fill.x = fuelAmount_fill;
+            sizeDelta_fill.x = width_fill;
 
             rect_purchaseBarFill.sizeDelta = sizeDelta_fill;
 
@@ -263,11 +263,11 @@ public class script_storeScreen : MonoBehaviour
 
 
 
-            float fuelAmount_outline = purchaseBarOutline_max * -global.store_inputPercent[playerID];
+            float width_outline = purchaseBarOutline_max * -global.store_inputPercent[playerID];
 
             Vector2 sizeDelta_outline = rect_purchaseBarOutline.sizeDelta;
 
-            sizeDelta_outline.x = fuelAmount_outline;
+            sizeDelta_outline.x = width_outline;
 
             rect_purchaseBarOutline.sizeDelta = sizeDelta_outline;
 

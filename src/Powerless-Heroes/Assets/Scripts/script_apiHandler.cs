@@ -47,7 +47,7 @@ public class script_apiHandler : MonoBehaviour
         {
             Debug.Log(successMessage);
             yield return www.result;
-        };
+        }
     }
 
     IEnumerator PostGameSession(string url, string payload)
@@ -67,7 +67,7 @@ public class script_apiHandler : MonoBehaviour
             GameSession newSession = new GameSession();
             newSession.id = Convert.ToInt32(www.downloadHandler.text);
             File.WriteAllText(Application.dataPath + "/session_id.txt", JsonUtility.ToJson(newSession));
-        };
+        }
     }
     private class GameSession
     {
