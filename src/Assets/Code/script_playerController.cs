@@ -943,10 +943,10 @@ public class script_playerController : MonoBehaviour
 					}
 
                     // Here, we set the slot selected to the limit of the catagory if it's longer than the catagory length
-                    int newCatagory = global.store_catagoryLength[global.store_catagorySelected[playerID]] - 1; // define the max slot count
-                    if (global.store_slotSelected[playerID] > newCatagory)
+                    int maxSlot = global.store_catagoryLength[global.store_catagorySelected[playerID]] - 1; // define the max slot count
+                    if (global.store_slotSelected[playerID] > maxSlot)
                     {
-                        global.store_slotSelected[playerID] = newCatagory; // set it it we are outside the limit
+                        global.store_slotSelected[playerID] = maxSlot; // set it it we are outside the limit
                     }
                     
 					if ( moveUpSelect && store_upT &&
@@ -1062,11 +1062,11 @@ public class script_playerController : MonoBehaviour
 						audioSource_changeCatagory.Play();
 					}
 
-					int newCatagory = (global.weaponUpgrade_orderedString.Length - 1);
+					int maxSlot = (global.weaponUpgrade_orderedString.Length - 1);
                     // Here, we set the slot selected to the limit of the catagory if it's longer than the catagory length
-                    if (global.store_slotSelected[playerID] > newCatagory)
+                    if (global.store_slotSelected[playerID] > maxSlot)
                     {
-                        global.store_slotSelected[playerID] = newCatagory; // set it it we are outside the limit
+                        global.store_slotSelected[playerID] = maxSlot; // set it it we are outside the limit
                     }
 
 					
@@ -1078,7 +1078,7 @@ public class script_playerController : MonoBehaviour
 						audioSource_changeSlot.Play();
 					} 
 					if ( moveDownSelect && store_downT &&
-						 global.store_slotSelected[ playerID ] < newCatagory ) 
+						 global.store_slotSelected[ playerID ] < maxSlot ) 
 					{
 						global.store_slotSelected[ playerID ] += 1; 
 						global.store_inputPercent[playerID] = 0;
@@ -1664,9 +1664,9 @@ public class script_playerController : MonoBehaviour
 			// Modifcation
 			float modifiedDamage = weaponInUse.damage;
 			float modifiedBulletSpeed = global.player_weaponUpgrades_bulletSpeed[playerID,global.player_weaponInventorySelected[playerID]];
-            float modifiedDamageSpeed = global.player_weaponUpgrades_damage[playerID, global.player_weaponInventorySelected[playerID]];
+            float damageUpgrade = global.player_weaponUpgrades_damage[playerID, global.player_weaponInventorySelected[playerID]];
             int modifiedRicochet = global.player_weaponUpgrades_ricochet[playerID, global.player_weaponInventorySelected[playerID]];
-			modifiedDamage *= 1f + (modifiedDamageSpeed * global.weaponUpgradePercent_damage); // Add damage upgradess
+			modifiedDamage *= 1f + (damageUpgrade * global.weaponUpgradePercent_damage); // Add damage upgradess
 
 			float modifiedBulletSpeedFloat = weaponInUse.bulletSpeed * (global.weaponUpgradePercent_bulletSpeed * modifiedBulletSpeed);
 
@@ -1674,8 +1674,8 @@ public class script_playerController : MonoBehaviour
 			// convert shooting speed into dps in real time
 			if (weaponInUse.damageInDPS) 
 			{	
-				float timePerSecond = (1 / weaponInUse.timeBetweenShots);
-				modifiedDamage = modifiedDamage / timePerSecond;
+				float shotsPerSecond = (1 / weaponInUse.timeBetweenShots);
+				modifiedDamage = modifiedDamage / shotsPerSecond;
 			}
 
 			if (weaponInUse.catagory == 0)

@@ -879,8 +879,8 @@ public class script_playerController_minigame : MonoBehaviour
             if (gun.damageInDPS)
             {
                 //enemies die in HP/second, so if we want the damage to be in the same HP, we need to divide it by the number of seconds it takes to shoot.
-                float secondsPerShot = 1 / gun.timeBetweenShots;
-                bulletDamage = bulletDamage / secondsPerShot;
+                float shotsPerSecond = 1 / gun.timeBetweenShots;
+                bulletDamage = bulletDamage / shotsPerSecond;
             }
             
             //New script_bullet for updated components.
